@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using RAMTypes;
+using static RAM.RAMTypes;
 using RAM.Properties;
 
 namespace RAM

@@ -6,9 +6,8 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using BinaryComponents.SuperList;
 
-using RAMTypes;
+using static RAM.RAMTypes;
 
 namespace RAM
 {

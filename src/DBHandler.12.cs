@@ -11,11 +11,8 @@ namespace RAM
 {
   public partial class DBHandler
   {
-    static private SQLiteConnection     conn = null;
     static private string               connectString = Utils.Dec(Properties.Resources.ConnectString).Substring(10);
-    static private SQLiteTransaction    transaction = null;
     static private string               lastErrorMessage = "";
-    static private bool                 collectiveTransactionOpen = false;
 
     /// <summary>
     /// Returns the measures of one assessment, either the done ones (Implemented true) or the

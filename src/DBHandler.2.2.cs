@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
-using RAMTypes;
+using static RAM.RAMTypes;
 using System.Data.SQLite;
 
 namespace RAM

@@ -1,5 +1,5 @@
 using RAM;
-using RAMTypes;
+using static RAM.RAMTypes;
 using System;
 using System.Collections.ObjectModel;
 using System.Data;

@@ -6,7 +6,6 @@ using System.Data.Common;
 using System.Data.SQLite;
 using System.Windows.Forms;
 
-using RAHelperMethods;
 
 namespace RAM
 {

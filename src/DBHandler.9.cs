@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using System.Data.SQLite;
 using System.Windows.Forms;
 
-using RAMTypes;
+using static RAM.RAMTypes;
 
 // Global functions shared by the entire program -------------------
 using Globals = RAM.Globals;
@@ -36,7 +36,7 @@ namespace RAM
       int index;
       SQLiteCommand sqlcmd;
 
-      index = Globals.EpochNow();
+      index = DBHandler.EpochNow();
       try
       {
         // Open DB
@@ -89,7 +89,7 @@ namespace RAM
                               ", @workplaceDescription, @floors, @lighting, @heating, @workingEquipment" +
                               ", @electricalWorkingEquipment, @chemicalAgents, @biologicalAgents, @physicalFactors" +
                               ", @ergonomicalFactors, @sanitaryFacilities, @firstAidEquipment" +
-                              ", " + Globals.EpochNow().ToString() + ", @file)", conn);
+                              ", " + DBHandler.EpochNow().ToString() + ", @file)", conn);
 
           // The inserted row's LangCode comes from ran.LangCode and not from the lang argument. If
           // they differ, the row is stored under ran's language and the UPDATE above will not find
@@ -237,7 +237,7 @@ namespace RAM
         conn.Open();
 
       // Determine fallback langauge
-      if (!Functions.LanguageExistsInFile(lang))
+      if (!DBHandler.LanguageExistsInFile(lang))
         lang = "ENG";
 
       // General SELECT statement
@@ -307,7 +307,7 @@ namespace RAM
           transaction = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 
         // Calculate time for last update - this will be common for all records changed or added
-        lastModified = Globals.EpochNow();
+        lastModified = DBHandler.EpochNow();
 
         // Insert new record
         SQLiteCommand sqlcmd = sqlCommand("INSERT INTO RAHazards (RAId, HazardId, LastModified)" +
@@ -541,7 +541,7 @@ namespace RAM
         conn.Open();
 
       // Determine fallback langauge
-      if (!Functions.LanguageExistsInFile(lang))
+      if (!DBHandler.LanguageExistsInFile(lang))
         lang = "ENG";
 
       string sqlstr;
@@ -602,7 +602,7 @@ namespace RAM
           conn.Open();
 
         // Calculate time for last update - this will be common for all records changed or added
-        lastModified = Globals.EpochNow();
+        lastModified = DBHandler.EpochNow();
 
         // Insert new record
         SQLiteCommand sqlcmd = sqlCommand("INSERT INTO RAHazardFactors (RAId, HazardId, FactorId, LastModified)" +
@@ -652,7 +652,7 @@ namespace RAM
         if (conn.State != ConnectionState.Open)
           conn.Open();
 
-        int lastModified = Globals.EpochNow();
+        int lastModified = DBHandler.EpochNow();
 
         // Update record
         SQLiteCommand sqlcmd = sqlCommand("UPDATE RAHazardFactors" +

@@ -1,5 +1,4 @@
-using BinaryComponents.SuperList;
-using RAMTypes;
+using static RAM.RAMTypes;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

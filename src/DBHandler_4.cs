@@ -5,7 +5,7 @@ using System.Data.SQLite;
 using System.Collections.ObjectModel;
 using System.IO.Compression;
 using RAM;
-using RAMTypes;
+using static RAM.RAMTypes;
 
 namespace RAM
 {

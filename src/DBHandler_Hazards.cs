@@ -1,4 +1,4 @@
-using RAMTypes;
+using static RAM.RAMTypes;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

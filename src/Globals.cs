@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.IO;
 using System.Globalization;
-using RAMTypes;
+using static RAM.RAMTypes;
 
 namespace RAM
 {

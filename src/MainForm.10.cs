@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
-using RAMTypes;
+using static RAM.RAMTypes;
 using WindowsInput;
 using WindowsInput.Native;
 using System.Media;

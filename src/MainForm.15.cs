@@ -7,7 +7,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
-using RAMTypes;
+using static RAM.RAMTypes;
 
 #endregion
 

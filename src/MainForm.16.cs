@@ -1,4 +1,3 @@
-using BinaryComponents.Utility;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,14 +1,10 @@
-using RAM.Tools;
-using RAM_Lib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
-using BinaryComponents;
-using ModuleUpdateTools;
-using static RAM_Lib.RAMTypes;
+using static RAM.RAMTypes;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;

@@ -1,9 +1,6 @@
-using BinaryComponents.SuperList;
-using BinaryComponents.Utility;
 using Microsoft.CSharp;
 using Microsoft.Reporting.WinForms;
 using RAM.Properties;
-using RAReporting;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -8,10 +8,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Configuration;
 using Microsoft.Reporting.WinForms;
-using RAM.Datasets.FormDatasetsTableAdapters;
-using BinaryComponents.SuperList;
-using RAMInterfaces;
-using RAMTypes;
+using static RAM.RAMTypes;
 
 namespace RAM {
     public partial class MainForm : Form {

@@ -1,5 +1,5 @@
 using Microsoft.Reporting.WinForms;
-using RAMTypes;
+using static RAM.RAMTypes;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -9,8 +9,7 @@ using System.Resources;
 using System.Security;
 using System.Drawing;
 using System.Windows.Forms;
-using CrashReporting;
-using RAMTypes;
+using static RAM.RAMTypes;
 
 namespace RAM
 {

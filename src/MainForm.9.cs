@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Microsoft.Reporting.WinForms;
-using BinaryComponents.SuperList;
 using System.Data.SQLite;
 using RAM.Properties;
 #if !IS_APPSTORE

@@ -9,8 +9,7 @@ using System.Data.SqlClient;
 using System.Drawing.Printing;
 
 using WindowsInput;
-using RAM.ModalDialogs;
-using RAMTypes;
+using static RAM.RAMTypes;
 
 using Microsoft.Reporting.WinForms;
 

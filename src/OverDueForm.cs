@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Windows.Forms;
-using MsdlUtils;
 
 
 namespace RAM

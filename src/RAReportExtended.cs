@@ -6,7 +6,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
-using RAMTypes;
+using static RAM.RAMTypes;
 using System.Data.OleDb;
 
 #endregion

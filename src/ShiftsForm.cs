@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
-using RAMTypes;
+using static RAM.RAMTypes;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Collections.Generic;

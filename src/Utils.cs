@@ -8,7 +8,6 @@ namespace RAM
     using System.Linq;
     using System.Reflection;
     using System.Windows.Forms;
-    using BinaryComponents.SuperList;
     using RAM.Properties;
 
     /// <summary>
