@@ -55,6 +55,8 @@ namespace RAM
             conn = new SQLiteConnection(connectionString, true); // Create the connection object with connection string  
             // The connection stays open even when the probe below fails.
             if (conn.State != ConnectionState.Open) conn.Open(); //open connection 
+            // The SQL here quotes its text values with double quotes; this SQLite build takes them only when asked.
+            conn.SetConfigurationOption(SQLiteConfigDbOpsEnum.SQLITE_DBCONFIG_DQS_DML, true);
             try
             {
                 // Reading from Languages is the test for a valid database file. Any exception

@@ -309,6 +309,11 @@ namespace RAM
             else if (origCellValue != "" && cellVal == "" && cell.Tag != null)
             {
                 state = DeleteRecord(dg, id, lang, origCellValue, Convert.ToInt32(cell.Tag));
+                if (state != RAMTypes.RecordUpdateStateType.Successful)
+                {
+                    // deleteHazard leaves its transaction open for the caller when it deletes nothing.
+                    DBHandler.rollbackTransaction();
+                }
             }
             else
             {
