@@ -133,7 +133,7 @@ namespace RAM {
 																										Globals.CurrentLanguage);
 				}
 				catch (IOException ioex) {
-					MessageBox.Show(string.Format(Utils.AppMessage("119"), linkedFileName) + "\r\n(" + ioex.Message + ")", Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(string.Format(Utils.AppMessage("120"), linkedFileName) + "\r\n(" + ioex.Message + ")", Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				// This runs whether or not the delete threw, so the grid always shows the link as
 				// cleared after a Yes.
