@@ -338,8 +338,8 @@ namespace RAM
                     }
                     break;
                 case RAMTypes.RecordUpdateStateType.Unsuccessful:
-                    MessageBox.Show(Utils.AppMessage(cellVal == "" ? (dg == HazardsDataGrid ? "41" : dg == FactorsDataGrid ? "46" : "51")
-                                                                   : (dg == HazardsDataGrid ? "44" : dg == FactorsDataGrid ? "49" : "54")),
+                    MessageBox.Show(cellVal == "" ? Utils.AppMessage(dg == HazardsDataGrid ? "41" : dg == FactorsDataGrid ? "46" : "51")
+                                                  : Utils.AppMessage(dg == HazardsDataGrid ? "44" : dg == FactorsDataGrid ? "49" : "54"),
                                     Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     cell.Value = origCellValue;
                     break;
