@@ -249,24 +249,12 @@ namespace RAM
         }
         
         /// <summary>
-        /// The WinForms key is turned into a WPF Key by its enum name, then into a virtual-key
-        /// code, and pressed again through InputSimulator. The combo that was just shown gets the
-        /// keystroke that opened it.
+        /// The key is pressed again through InputSimulator; a WinForms key is its virtual-key code.
+        /// The combo that was just shown gets the keystroke that opened it.
         /// </summary>
         private void SendKeyDown(Keys keyCode)
         {
-            System.Windows.Input.Key key;
-            try
-            {
-                key = (System.Windows.Input.Key)Enum.Parse(typeof(System.Windows.Input.Key), keyCode.ToString());
-            }
-            catch
-            {
-                // Names with no WPF match become Key.None, so a key that cannot be mapped does not
-                // throw.
-                key = System.Windows.Input.Key.None;
-            }
-            WindowsInput.InputSimulator.SimulateKeyDown((WindowsInput.VirtualKeyCode)System.Windows.Input.KeyInterop.VirtualKeyFromKey(key));
+            WindowsInput.InputSimulator.SimulateKeyDown((WindowsInput.VirtualKeyCode)keyCode);
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using System.IO;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
 using static RAM.RAMTypes;
-using System.Data.OleDb;
 
 #endregion
 
@@ -91,8 +90,6 @@ namespace RAM
             raMeasuresPendDT = DBHandler.getRAHazardMeasuresDataTable(RAId, Globals.CurrentLanguage, false);
             raEvaluationsDT = DBHandler.getRARiskEvaluationsDataTable(RAId, Globals.CurrentLanguage);
             raTaskGenRiskDT = DBHandler.getRATaskGenRiskDataTable(RAId, Globals.CurrentLanguage);
-
-            OleDbConnection conn = new OleDbConnection(DBHandler.connectionString);
 
             // Drops the designer-added sources, which are bound to the empty DataSet1, and binds
             // the loaded tables instead. Each name must match a dataset name in
