@@ -55,6 +55,8 @@ namespace RAM
             conn = new SQLiteConnection(connectionString, true); // Create the connection object with connection string  
             // The connection stays open even when the probe below fails.
             if (conn.State != ConnectionState.Open) conn.Open(); //open connection 
+            // The SQL here quotes its text values with double quotes; this SQLite build takes them only when asked.
+            conn.SetConfigurationOption(SQLiteConfigDbOpsEnum.SQLITE_DBCONFIG_DQS_DML, true);
             try
             {
                 // Reading from Languages is the test for a valid database file. Any exception
@@ -315,28 +317,28 @@ namespace RAM
                     transaction = conn.BeginTransaction(IsolationLevel.ReadCommitted);
                 // The category names are set for Greek and English by category id. Other languages
                 // are untouched.
-                string sSql = "UPDATE MeasureCategories SET Name = \"Τεχνικά μέτρα\" WHERE CategoyId = 1 AND LangCode = \"GRE\"";
+                string sSql = "UPDATE MeasureCategories SET Name = \"Τεχνικά μέτρα\" WHERE CategoryId = 1 AND LangCode = \"GRE\"";
                 SQLiteCommand sqlCmd = sqlCommand(sSql, conn);
                 sqlCmd.ExecuteNonQuery();
-                sSql = "UPDATE MeasureCategories SET Name = \"Technical measures\" WHERE CategoyId = 1 AND LangCode = \"ENG\"";
+                sSql = "UPDATE MeasureCategories SET Name = \"Technical measures\" WHERE CategoryId = 1 AND LangCode = \"ENG\"";
                 sqlCmd.CommandText = sSql;
                 sqlCmd.ExecuteNonQuery();
-                sSql = "UPDATE MeasureCategories SET Name = \"Οργανωτικά μέτρα\" WHERE CategoyId = 2 AND LangCode = \"GRE\"";
+                sSql = "UPDATE MeasureCategories SET Name = \"Οργανωτικά μέτρα\" WHERE CategoryId = 2 AND LangCode = \"GRE\"";
                 sqlCmd.CommandText = sSql;
                 sqlCmd.ExecuteNonQuery();
-                sSql = "UPDATE MeasureCategories SET Name = \"Organizational measures\" WHERE CategoyId = 2 AND LangCode = \"ENG\"";
+                sSql = "UPDATE MeasureCategories SET Name = \"Organizational measures\" WHERE CategoryId = 2 AND LangCode = \"ENG\"";
                 sqlCmd.CommandText = sSql;
                 sqlCmd.ExecuteNonQuery();
-                sSql = "UPDATE MeasureCategories SET Name = \"Υγιεινή - υγειονομικά μέτρα\" WHERE CategoyId = 3 AND LangCode = \"GRE\"";
+                sSql = "UPDATE MeasureCategories SET Name = \"Υγιεινή - υγειονομικά μέτρα\" WHERE CategoryId = 3 AND LangCode = \"GRE\"";
                 sqlCmd.CommandText = sSql;
                 sqlCmd.ExecuteNonQuery();
-                sSql = "UPDATE MeasureCategories SET Name = \"Hygienic - sanitary measures\" WHERE CategoyId = 3 AND LangCode = \"ENG\"";
+                sSql = "UPDATE MeasureCategories SET Name = \"Hygienic - sanitary measures\" WHERE CategoryId = 3 AND LangCode = \"ENG\"";
                 sqlCmd.CommandText = sSql;
                 sqlCmd.ExecuteNonQuery();
-                sSql = "UPDATE MeasureCategories SET Name = \"Άλλα μέτρα\" WHERE CategoyId = 4 AND LangCode = \"GRE\"";
+                sSql = "UPDATE MeasureCategories SET Name = \"Άλλα μέτρα\" WHERE CategoryId = 4 AND LangCode = \"GRE\"";
                 sqlCmd.CommandText = sSql;
                 sqlCmd.ExecuteNonQuery();
-                sSql = "UPDATE MeasureCategories SET Name = \"Other measures\" WHERE CategoyId = 4 AND LangCode = \"ENG\"";
+                sSql = "UPDATE MeasureCategories SET Name = \"Other measures\" WHERE CategoryId = 4 AND LangCode = \"ENG\"";
                 sqlCmd.CommandText = sSql;
                 sqlCmd.ExecuteNonQuery();
                 //--------------------------------------------------------------
