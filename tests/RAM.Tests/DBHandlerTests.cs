@@ -58,11 +58,12 @@ namespace RAM.Tests
             workshop.ParentId = 5;
             Assert.Equal(Successful, DBHandler.updateCompanyNode(workshop, out lm));
             DBHandler.insertCompanyNode(6, L, "Plant 2", 1, StructureLevelType.System, out lm);
-            Assert.True(DBHandler.copyCompanyNodeStructure(5, 6, L, true));
+            DBHandler.insertCompanyNode(7, L, "Line C", 6, StructureLevelType.Subsystem, out lm);
+            Assert.True(DBHandler.copyCompanyNodeStructure(5, 7, L, false));
             Assert.Equal(Successful, DBHandler.deleteCompanyNode(DBHandler.getCompanyNodeByNodeId(2, L)));
 
             var nodes = DBHandler.readCompanyStructure(L);
-            Assert.Equal(new[] { "Test company", "Plant 2", "Line B", "Workshop" }, nodes.Select(n => n.Name));
+            Assert.Equal(new[] { "Test company", "Plant 2", "Line C", "Workshop" }, nodes.Select(n => n.Name));
             Assert.Equal(new[] { -1, 1, 6, 7 }, nodes.Select(n => n.ParentId));
         }
 
