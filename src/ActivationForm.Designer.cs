@@ -64,9 +64,8 @@ namespace RAM
             // 
             // InfoLabel
             // 
-            this.InfoLabel.AutoSize = true;
             this.InfoLabel.Location = new System.Drawing.Point(29, 94);
-            this.InfoLabel.MaximumSize = new System.Drawing.Size(420, 0);
+            this.InfoLabel.Size = new System.Drawing.Size(420, 26);
             this.InfoLabel.Name = "InfoLabel";
             this.InfoLabel.TabIndex = 12;
             // 

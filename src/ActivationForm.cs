@@ -29,6 +29,9 @@ namespace RAM
         {
             Utils.SetFont(this);
 
+            // The note wraps at the width of the code boxes and takes the height its lines need.
+            InfoLabel.Size = TextRenderer.MeasureText(InfoLabel.Text, InfoLabel.Font, new System.Drawing.Size(420, 0), TextFormatFlags.WordBreak);
+
             Utils.PlaceUnder(ComplementaryCodeLabel, UsageCodeLabel, 18, true);
             Utils.PlaceUnder(InfoLabel, ComplementaryCodeLabel, 18, true);
             Utils.PlaceUnder(TrialCheckBox, InfoLabel, 18, true);

@@ -77,9 +77,8 @@ namespace RAM
             // 
             // InfoLabel
             // 
-            this.InfoLabel.AutoSize = true;
             this.InfoLabel.Location = new System.Drawing.Point(29, 128);
-            this.InfoLabel.MaximumSize = new System.Drawing.Size(420, 0);
+            this.InfoLabel.Size = new System.Drawing.Size(420, 26);
             this.InfoLabel.Name = "InfoLabel";
             this.InfoLabel.TabIndex = 13;
             // 

@@ -28,6 +28,9 @@ namespace RAM
         {
             Utils.SetFont(this);
 
+            // The note wraps at the width of the code boxes and takes the height its lines need.
+            InfoLabel.Size = TextRenderer.MeasureText(InfoLabel.Text, InfoLabel.Font, new System.Drawing.Size(420, 0), TextFormatFlags.WordBreak);
+
             Utils.PlaceUnder(UsageCodeLabel, NameLabel, 18, true);
             Utils.PlaceUnder(DeactivationCodeLabel, UsageCodeLabel, 18, true);
             int left = Math.Max(Math.Max(NameLabel.Right, UsageCodeLabel.Right), DeactivationCodeLabel.Right) + 10;
