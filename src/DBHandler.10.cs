@@ -384,7 +384,7 @@ namespace RAM
             if (conn.State != ConnectionState.Open)
                 conn.Open();
             String sqlStatement = "SELECT RAs.Id, " +
-                         " MAX(CASE WHEN LangCode=@lang THEN " + Globals.riskratingTable + ".RiskLevel ELSE SUBSTR('               ', 1, Languages.DisplayOrder) + " + Globals.riskratingTable + ".RiskLevel END) " +
+                         " MAX(CASE WHEN LangCode=@lang THEN " + Globals.riskratingTable + ".RiskLevel ELSE SUBSTR('               ', 1, Languages.DisplayOrder) || " + Globals.riskratingTable + ".RiskLevel END) " +
                             "  FROM ( ( ( (RAs INNER JOIN CompanyStructure AS s1 ON s1.Id = RAs.SectionId) " +
                             " INNER JOIN CompanyStructure AS s2 ON s2.Id = s1.ParentId) " +
                             " INNER JOIN " + Globals.riskratingTable + " ON RAs.Id * 0 = " + Globals.riskratingTable + ".Id * 0) " +
