@@ -12,33 +12,20 @@ namespace RAM.Tests
         static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
-        /// <summary>
-        /// The texts of the message boxes shown, each answered with <see cref="answer"/> by a timer
-        /// that runs inside the box's own modal loop (Mono's MessageBoxForm).
-        /// </summary>
+        /// <summary>The texts of the message boxes shown, each answered with its first button.</summary>
         readonly List<string> boxes = new List<string>();
-        DialogResult answer;
-        Timer boxTimer;
+        MessageBoxes answered;
         HazardsForm form;
 
         public void Dispose()
         {
             form.Close();
-            boxTimer.Dispose();
+            answered.Dispose();
         }
 
         void Open()
         {
-            boxTimer = new Timer { Interval = 50 };
-            boxTimer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                {
-                    boxes.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                    f.DialogResult = answer;
-                }
-            };
-            boxTimer.Start();
+            answered = new MessageBoxes(boxes);
             TestFile.Create();
             int lm;
             DBHandler.insertMeasureCategory(1, "ENG", "Technical", out lm);
@@ -89,7 +76,6 @@ namespace RAM.Tests
             Assert.Empty(DBHandler.readHazardFactors(hazardId, "ENG"));
             Assert.Empty(boxes);
             // The delete menu asks first; the hazard's measure goes with it.
-            answer = DialogResult.Yes;
             Call(form, "MenuDeleteHandler", new ToolStripMenuItem { Tag = hazards }, EventArgs.Empty);
             Assert.Single(boxes);
             Assert.DoesNotContain(DBHandler.readHazards("ENG"), h => h.HazardId == hazardId);
@@ -113,7 +99,6 @@ namespace RAM.Tests
             DBHandler.insertRA(new RAMTypes.RAType(-1, 4, 0, new DateTime(2024, 3, 1), new DateTime(2025, 3, 1), "Ann", "Bob", 1, "Safety", 1, 3, "ENG"));
             Assert.Equal(RAMTypes.RecordUpdateStateType.Successful, DBHandler.insertRAHazard(DBHandler.getRA(-1, "ENG", 4, 1).Id, hazardId, ref lm, true));
 
-            answer = DialogResult.OK;
             Call(form, "MenuDeleteHandler", new ToolStripMenuItem { Tag = hazards }, EventArgs.Empty);
             Type(hazards, row, "ENG", "");
             Assert.Equal(new[] { Utils.AppMessage("42"), Utils.AppMessage("42") }, boxes);

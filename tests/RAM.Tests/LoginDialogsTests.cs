@@ -15,25 +15,13 @@ namespace RAM.Tests
 
         static void Type(Form f, string box, string text) => Field<TextBox>(f, box).Text = text;
 
-        // Shows the dialog, runs the steps once it is up, and answers each MessageBox it raises with
-        // the box's first button (OK, or Yes), recording the box's text; the boxes are Mono's own forms.
+        // Shows the dialog, runs the steps once it is up, and answers each MessageBox it raises.
         static DialogResult Show(Form f, List<string> boxes, Action<Form> steps)
         {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form box in Application.OpenForms)
-                    if (box.GetType().Name == "MessageBoxForm" && box.Visible)
-                    {
-                        boxes.Add(Field<string>(box, "msgbox_text"));
-                        Field<Button[]>(box, "buttons")[0].PerformClick();
-                        break;
-                    }
-            };
             f.Shown += (s, e) => steps(f);
-            timer.Start();
-            try { return f.ShowDialog(); }
-            finally { timer.Stop(); f.Dispose(); }
+            using (new MessageBoxes(boxes))
+            using (f)
+                return f.ShowDialog();
         }
 
         // Types into the boxes, presses OK, and closes the dialog with Cancel if it refused.
