@@ -146,7 +146,7 @@ namespace RAM
                     if ((int.TryParse(copiedNode.Tag.ToString(), out int copyId)) &&
                         (int.TryParse(selectedNode.Tag.ToString(), out int pasteId)))
                     {
-                        DBHandler.copyCompanyNodeStructure(copyId, pasteId, Globals.CurrentLanguage);
+                        DBHandler.copyCompanyNodeStructure(copyId, pasteId, Globals.CurrentLanguage, false);
                         BuildCompanyTree();
                     }
                     else
@@ -162,7 +162,7 @@ namespace RAM
                         if ((int.TryParse(copiedNode.Tag.ToString(), out int copyId)) &&
                             (int.TryParse(selectedNode.Tag.ToString(), out int pasteId)))
                         {
-                            DBHandler.copyCompanyNodeStructure(copyId, pasteId, Globals.CurrentLanguage);
+                            DBHandler.copyCompanyNodeStructure(copyId, pasteId, Globals.CurrentLanguage, false);
                             BuildCompanyTree();
                         }
                         else
@@ -232,7 +232,7 @@ namespace RAM
                 {
                     // The RA editor opens only after every prerequisite exists. The tree toggle
                     // button is shown over the tabs so the tree can be brought back.
-                    InitializeRAFields(newRA: true);
+                    InitializeRAFields(true);
                     RATabControl.Visible = true;
                     RATabControl.SelectTab(0);
                     ToggleShowTreeButton.Visible = true;
@@ -247,7 +247,7 @@ namespace RAM
 
         private void MenuPrintRAHandler(object sender, EventArgs e)
         {
-            PrintRA(false);
+            PrintRA(false, false);
         }
 
         private void MenuPrintRAExtendedHandler(object sender, EventArgs e)
@@ -257,7 +257,7 @@ namespace RAM
 
         private void MenuPrintRAOnlyEvaluationsHandler(object sender, EventArgs e)
         {
-            PrintRA(true);
+            PrintRA(true, false);
         }
 
         private void C2MenuPPPReportHandler(object sender, EventArgs e)
@@ -413,7 +413,7 @@ namespace RAM
                 // access to is shown in grey but still added.
                 if (treeNode.Level != RAMTypes.StructureLevelType.Company)
                 {
-                    if (!DBHandler.UserHasAccessToNode(Globals.CurrentUserName, treeNode.Id))
+                    if (!DBHandler.UserHasAccessToNode(Globals.CurrentUserName, treeNode.Id, false))
                     {
                         tn.ForeColor = Color.Gray;
                     }
@@ -449,7 +449,7 @@ namespace RAM
 
                         // add RAs of current section to tree
                         string queryFilter = " SectionID=" + treeNode.Id.ToString() + " ";
-                        List<RAMTypes.RAType> sRAsList = DBHandler.readRAs(Globals.CurrentLanguage, queryFilter);
+                        IList<RAMTypes.RAType> sRAsList = DBHandler.readRAs(Globals.CurrentLanguage, queryFilter);
                         foreach (RAMTypes.RAType ra in sRAsList)
                         {
                             TreeNode rTn = new TreeNode(DBHandler.getTask(Globals.CurrentLanguage, ra.TaskId).Name);
@@ -460,7 +460,7 @@ namespace RAM
                             rTn.ContextMenuStrip = AddRAMenu(ra.Id.ToString());
                             rTn.ImageIndex = 4;
                             rTn.SelectedImageIndex = rTn.ImageIndex;
-                            if (!DBHandler.UserHasAccessToNode(Globals.CurrentUserName, treeNode.Id))
+                            if (!DBHandler.UserHasAccessToNode(Globals.CurrentUserName, treeNode.Id, false))
                             {
                                 tn.ForeColor = Color.Gray;
                             }
@@ -501,7 +501,7 @@ namespace RAM
                     {
                         // A missing or unreadable flag file leaves the item without an image
                         // instead of failing the menu.
-                        flagImage = Image.FromFile(Path.Combine(Application.StartupPath, @"Resources\Lang\Flags", lang.FlagFile));
+                        flagImage = Image.FromFile(Path.Combine(Application.StartupPath, "Resources", "Lang", "Flags", lang.FlagFile));
                     }
                     catch (Exception)
                     {
@@ -563,7 +563,7 @@ namespace RAM
 
                     // Without the template file, result stays false and the error message below is
                     // shown.
-                    string templateDBPath = Path.Combine(Application.StartupPath, @"Resources\RAMTemplateDB.mfra");
+                    string templateDBPath = Path.Combine(Application.StartupPath, "Resources", "RAMTemplateDB.mfra");
                     if (File.Exists(templateDBPath))
                     {
                         try

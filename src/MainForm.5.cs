@@ -373,7 +373,7 @@ namespace RAM
                 }
             }
 
-            string defaultLogoPath = Path.Combine(Application.StartupPath, "Resources\\Images\\mfg.jpg");
+            string defaultLogoPath = Path.Combine(Application.StartupPath, "Resources", "Images", "mfg.jpg");
             if (!logoSet && File.Exists(defaultLogoPath))
             {
                 BackgroundLogo.Image = Image.FromFile(defaultLogoPath);

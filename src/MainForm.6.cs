@@ -36,7 +36,7 @@ namespace RAM {
             bool currentUserHasAccessToSelectedNode = true;
             // Activity nodes hold an assessment, not a structure node, so access is checked
             // against the parent's structure id.
-            if (selectedNode.Level == (int)StructureLevelType.Activity) {
+            if (selectedNode.Level == (int)StructureLevelType.RA) {
                 int structureNodeId = 0;
                 // Activity tags are composite strings ("id_taskId_lastModified") and would not
                 // parse as an int, which is why the parent's tag is used here.
@@ -53,7 +53,7 @@ namespace RAM {
             // The item indexes below depend on the order of items in each level's context menu;
             // reordering a menu changes which command is disabled.
             if (e.Button == MouseButtons.Right) {                
-                if (selectedNode.Level == (int)StructureLevelType.Organization) {
+                if (selectedNode.Level == (int)StructureLevelType.Company) {
                     if (!currentUserHasAccessToSelectedNode) {
                         // Items are disabled here but never re-enabled for this level, so the
                         // state persists if the same menu strip is shared with a node the user may
@@ -62,7 +62,7 @@ namespace RAM {
                     }
 
                 // Disable editing functionality if the active user does not have access to this node (and all its children)
-                } else if (selectedNode.Level == (int)StructureLevelType.Department) {
+                } else if (selectedNode.Level == (int)StructureLevelType.System) {
                     // Item 3 is always hidden for department, section and workplace menus
                     // regardless of access.
                     selectedNode.ContextMenuStrip.Items[3].Visible = false;
@@ -80,7 +80,7 @@ namespace RAM {
                     } else {
                         selectedNode.ContextMenuStrip.Items[6].Enabled = true;
                     }
-                } else if (selectedNode.Level == (int)StructureLevelType.Section) {
+                } else if (selectedNode.Level == (int)StructureLevelType.Subsystem) {
                     selectedNode.ContextMenuStrip.Items[3].Visible = false;
                     if (!currentUserHasAccessToSelectedNode) {
                         selectedNode.ContextMenuStrip.Items[0].Enabled = false;
@@ -93,7 +93,7 @@ namespace RAM {
                     } else {
                         selectedNode.ContextMenuStrip.Items[6].Enabled = true;
                     }
-                } else if (selectedNode.Level == (int)StructureLevelType.Workplace) {
+                } else if (selectedNode.Level == (int)StructureLevelType.Section) {
                     selectedNode.ContextMenuStrip.Items[3].Visible = false;
                     if (!currentUserHasAccessToSelectedNode) {
                         selectedNode.ContextMenuStrip.Items[0].Enabled = false;
@@ -114,7 +114,7 @@ namespace RAM {
                     } else {
                         selectedNode.ContextMenuStrip.Items[7].Enabled = true;
                     }
-                } else if (selectedNode.Level == (int)StructureLevelType.Activity) {
+                } else if (selectedNode.Level == (int)StructureLevelType.RA) {
                     if (!currentUserHasAccessToSelectedNode) {
                         selectedNode.ContextMenuStrip.Items[0].Enabled = false;
                     }
@@ -143,7 +143,7 @@ namespace RAM {
 
             // Only section and workplace nodes may be dragged; for any other level no effect is
             // set, so the drop is refused.
-            if ((draggingNode != null) && ((draggingNode.Level == (int)StructureLevelType.Section) || (draggingNode.Level == (int)StructureLevelType.Workplace))) {
+            if ((draggingNode != null) && ((draggingNode.Level == (int)StructureLevelType.Subsystem) || (draggingNode.Level == (int)StructureLevelType.Section))) {
                 e.Effect = DragDropEffects.Move;
             }
         }
@@ -620,7 +620,7 @@ namespace RAM {
                         // parse.
                         newNode.Tag = ra.Id.ToString() + "_" + ra.TaskId.ToString() + "_" + ra.LastModified.ToString();
                         newNode.ContextMenuStrip = AddRAMenu(ra.Id.ToString());                        
-                        newNode.ImageIndex = (int)RAMTypes.NodeImageType.RA;
+                        newNode.ImageIndex = (int)StructureLevelType.RA;
                         newNode.SelectedImageIndex = newNode.ImageIndex;
                         // The new node is appended last, so the selection below picks it by taking
                         // the final index.

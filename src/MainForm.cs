@@ -29,6 +29,17 @@ namespace RAM {
         private bool applicationActivated;
         private string appDeactivationCode = "";
         private CompanyStructure str = new CompanyStructure();
+        private System.Configuration.Configuration configManager;
+
+        /// <summary>
+        /// The open assessment: -1 means none. Changes are recorded only while registerRAChanges
+        /// is on, and raChangesExist marks them as not yet saved.
+        /// </summary>
+        private int currentRAId = -1;
+        private int currentRALastModified;
+        private int currentRAGeneralLevel;
+        private bool raChangesExist;
+        private bool registerRAChanges;
 
         /// <summary>
         /// These are the starting widths of the hazard and factor columns in the risk assessment
@@ -402,7 +413,7 @@ namespace RAM {
             }
 
             //Public application folder files update.
-                DirectoryInfo dirInfoSrc0 = new DirectoryInfo(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), @"Resources\Lang"));
+                DirectoryInfo dirInfoSrc0 = new DirectoryInfo(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Resources", "Lang"));
                 // Every file in the Lang resource folder beside the executable is processed on
                 // every start, not only on first run. Language updates shipped with a new build
                 // therefore reach the shared folder.
