@@ -145,6 +145,8 @@ namespace RAM
             {
                 MessageBox.Show(Utils.AppMessage("1"), Properties.Resources.ApplicationTitle + " v" + Properties.Resources.ApplicationVersion);
             }
+            else
+                PrintAllRAs();
         }
         #endregion Risk Assessment Print button
 

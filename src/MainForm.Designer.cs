@@ -583,6 +583,7 @@ namespace RAM
             // ActivationStatusLabel
             // 
             this.ActivationStatusLabel.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.ActivationStatusLabel.IsLink = true;
             this.ActivationStatusLabel.Name = "ActivationStatusLabel";
             this.ActivationStatusLabel.Size = new System.Drawing.Size(0, 17);
             this.ActivationStatusLabel.Click += new System.EventHandler(this.ActivationStatusLabel_Click);

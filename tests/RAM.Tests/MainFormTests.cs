@@ -57,6 +57,8 @@ namespace RAM.Tests
                 Assert.Equal("Status: Not activated yet. Click to start activation process",
                     ((ToolStripStatusLabel)Field(form, "ActivationStatusLabel")).Text);
                 Assert.False((bool)Field(form, "applicationActivated"));
+                // The status label is the way to activate later.
+                Assert.Contains("ActivationForm", ClosingDialogs(form, () => Call(form, "ActivationStatusLabel_Click", form, EventArgs.Empty)));
 
                 // Unactivated, New and Open do nothing: no file dialog opens.
                 Assert.Empty(ClosingDialogs(form, () => Call(form, "NewFileButton_Click", form, EventArgs.Empty)));
