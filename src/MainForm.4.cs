@@ -462,7 +462,7 @@ namespace RAM
                             rTn.SelectedImageIndex = rTn.ImageIndex;
                             if (!DBHandler.UserHasAccessToNode(Globals.CurrentUserName, treeNode.Id, false))
                             {
-                                tn.ForeColor = Color.Gray;
+                                rTn.ForeColor = Color.Gray;
                             }
                             tn.Nodes.Add(rTn);
                         }

@@ -623,6 +623,7 @@ namespace RAM
             this.CompanyTree.HideSelection = false;
             this.CompanyTree.ImageIndex = 0;
             this.CompanyTree.ImageList = this.TreeImageList;
+            this.CompanyTree.LabelEdit = true;
             this.CompanyTree.Location = new System.Drawing.Point(0, 0);
             this.CompanyTree.Name = "CompanyTree";
             this.CompanyTree.SelectedImageIndex = 0;

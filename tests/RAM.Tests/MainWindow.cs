@@ -24,10 +24,11 @@ namespace RAM.Tests
         /// <summary>
         /// Runs the action while every other window that opens is answered as a user would: a
         /// message box with its first button (OK, or Yes), a file dialog with the file name, the
-        /// login with the administrator; any other window is closed. Returns the message box texts
-        /// and the other windows' type names, in the order they opened.
+        /// login with the administrator; any other window is closed. A window that the optional
+        /// answer takes (returns true for) is left to it. Returns the message box texts and the
+        /// other windows' type names, in the order they opened.
         /// </summary>
-        public static List<string> ClosingDialogs(Form main, Action action, string fileName = null)
+        public static List<string> ClosingDialogs(Form main, Action action, string fileName = null, Func<Form, bool> answer = null)
         {
             var seen = new List<string>();
             var timer = new Timer { Interval = 200 };
@@ -36,6 +37,8 @@ namespace RAM.Tests
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main && f.Visible && f.GetType().Name != "MessageBoxForm").ToList())
                 {
                     seen.Add(f.GetType().Name);
+                    if (answer != null && answer(f))
+                        continue;
                     if (fileName != null && f.GetType().Name == "DialogForm")
                     {
                         foreach (var name in All(f).OfType<ComboBox>().Where(c => c.DropDownStyle == ComboBoxStyle.DropDown))
@@ -59,8 +62,8 @@ namespace RAM.Tests
         }
 
         /// <summary>Runs one of the window's handlers with <see cref="ClosingDialogs"/>.</summary>
-        public static List<string> Click(MainForm main, string handler, string fileName = null) =>
-            ClosingDialogs(main, () => Call(main, handler, main, EventArgs.Empty), fileName);
+        public static List<string> Click(MainForm main, string handler, string fileName = null, Func<Form, bool> answer = null) =>
+            ClosingDialogs(main, () => Call(main, handler, main, EventArgs.Empty), fileName, answer);
 
         public static MainForm ShownUnactivated()
         {
