@@ -1,0 +1,222 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Xunit;
+using static RAM.RAMTypes;
+
+namespace RAM.Tests
+{
+    using static MainWindow;
+
+    public class MainFormToolbarTests
+    {
+        /// <summary>The toolbar and configuration buttons that work on the open file, with the dialog each opens.</summary>
+        static readonly (string Handler, string Dialog)[] FileButtons =
+        {
+            ("CompanyDataButton_Click", "CompanyDataForm"), ("MethodologyButton_Click", "MethodologyForm"),
+            ("HazardsButton_Click", "HazardsForm"), ("ShiftsButton_Click", "ShiftsForm"), ("TasksButton_Click", "TasksForm"),
+            ("PositionsButton_Click", "PositionsForm"), ("CategoriesButton_Click", "MeasureCategoriesForm"),
+            ("ResponsiblesButton_Click", "MeasureResponsiblesForm"), ("UsersButton_Click", "UsersForm"),
+            ("ChangePasswordButton_Click", "PasswordForm"), ("DataMonitoringButton_Click", "MonitoringForm"),
+            ("AuditTrailButton_Click", "AuditTrailForm"),
+        };
+
+        [Fact]
+        public void EachButtonOpensItsDialogOnTheOpenFile()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                foreach (var (handler, dialog) in FileButtons.Concat(new[] { ("ApplicationLabelsButton_Click", "LanguagesForm"), ("AboutButton_Click", "AboutForm") }))
+                    Assert.Equal(new[] { dialog }, Click(form, handler));
+                // The monitoring data is freed once its dialog has closed.
+                Assert.Null(typeof(DBHandler).GetField("monTasks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+
+                // The users' privileges and the methodology's risk-rating graph (of the file's ratings) open from their dialogs.
+                DBHandler.insertRiskRating("ENG", 1, 1, 25, "Medium", 0, "", out _, out _);
+                foreach (var (owner, handler, dialog) in new (Form, string, string)[] {
+                    (new UsersForm(), "UserPriviledgesButton_Click", "UserPriviledgesForm"),
+                    (new MethodologyForm(), "GraphButton_Click", "RiskRatingGraphForm") })
+                    using (owner)
+                    {
+                        owner.Show();
+                        owner.Hide();
+                        Assert.Equal(new[] { dialog }, ClosingDialogs(form, () => Call(owner, handler, owner, EventArgs.Empty)));
+                    }
+
+                // Help opens RAMhelp.pdf beside the program; with no PDF viewer here it says so.
+                Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "RAMhelp.pdf")));
+                Assert.Equal(new[] { string.Format(Utils.AppMessage("141"), "RAMhelp.pdf") }, Click(form, "HelpButton_Click"));
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
+        public void WithNoFileOpenTheFileButtonsSayNoFileIsOpen()
+        {
+            DBHandler.disconnectFromDB();
+            var form = ShownUnactivated();
+            try
+            {
+                foreach (var (handler, _) in FileButtons)
+                    Assert.Equal(new[] { Utils.AppMessage("1") }, Click(form, handler));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SelectingALanguageReloadsItAndAFontSizeResizesTheWindow()
+        {
+            var form = WithNewFile(out string file);
+            var tree = (TreeView)Field(form, "CompanyTree");
+            try
+            {
+                var languages = (ToolStripSplitButton)Field(form, "SelectLanguageButton");
+                var eng = languages.DropDownItems.Cast<ToolStripItem>().Single(i => (string)i.Tag == "ENG");
+                Globals.ApplicationMessages.Clear();
+                tree.Nodes.Clear();
+                ClosingDialogs(form, () => Call(form, "LanguageButton_DropDownItemClicked", languages, new ToolStripItemClickedEventArgs(eng)));
+                Assert.Equal("ENG", Globals.CurrentLanguage);
+                Assert.Equal("No RAM file is open. Open or create a file first.", Utils.AppMessage("1"));
+                Assert.Equal(Path.GetFileNameWithoutExtension(file), tree.Nodes[0].Text);
+
+                var fontSizes = (ToolStripSplitButton)Field(form, "FontSizeButton");
+                var size14 = (ToolStripMenuItem)Field(form, "FontSizeMenuItem14");
+                ClosingDialogs(form, () => Call(form, "FontSizeButton_DropDownItemClicked", fontSizes, new ToolStripItemClickedEventArgs(size14)));
+                Assert.Equal(14f, Globals.CurrentFontSize);
+                Assert.True(size14.Checked);
+                Assert.Equal(14f, tree.Font.Size);
+                Assert.Equal(14f, ((Control)Field(form, "PreparedByTextBox")).Font.Size);
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
+        public void AMadeUpActivationCodeLeavesTheProgramUnactivated()
+        {
+            var form = ShownUnactivated();
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Globals.ActivationFile));
+                Utils.WriteActivationFile(Globals.ActivationFile, Utils.Enc2(Utils.GetSerialNumber()), "MADEUPCODE1234567", "Test user");
+                Assert.Equal(new[] { Utils.AppMessage("21") }, ClosingDialogs(form, () => Call(form, "HandleActivationStatus")));
+                Assert.False((bool)Field(form, "applicationActivated"));
+                Assert.Equal("Status: Deactivated. Click to start activation process", ((ToolStripStatusLabel)Field(form, "ActivationStatusLabel")).Text);
+                Assert.Empty(Click(form, "NewFileButton_Click"));
+            }
+            finally
+            {
+                if (File.Exists(Globals.ActivationFile))
+                {
+                    File.SetAttributes(Globals.ActivationFile, FileAttributes.Normal);
+                    File.Delete(Globals.ActivationFile);
+                }
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ClosingTheWindowSavesItsSettingsAndExitClosesIt()
+        {
+            var form = ShownUnactivated();
+            string config = Path.Combine(Globals.AppDocumentsDir, "RAM.exe.config");
+            XElement Setting(XDocument doc, string key) => doc.Descendants("add").Single(a => (string)a.Attribute("key") == key);
+            var before = XDocument.Load(config);
+            string size = Setting(before, "FontSize").Attribute("value").Value == "10" ? "12" : "10";
+            int split = Setting(before, "SplitDistance").Attribute("value").Value == "300" ? 310 : 300;
+            try
+            {
+                var fontSizes = (ToolStripSplitButton)Field(form, "FontSizeButton");
+                Call(form, "FontSizeButton_DropDownItemClicked", fontSizes, new ToolStripItemClickedEventArgs(fontSizes.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == size)));
+                Call(form, "splitContainer1_SplitterMoved", form, new SplitterEventArgs(0, 0, split, 0));
+
+                // Closing asks for confirmation (answered Yes), then writes the settings.
+                Assert.Equal(new[] { Utils.AppMessage("901") }, ClosingDialogs(form, form.Close));
+                var after = XDocument.Load(config);
+                Assert.Equal(size, Setting(after, "FontSize").Attribute("value").Value);
+                Assert.Equal(split.ToString(), Setting(after, "SplitDistance").Attribute("value").Value);
+
+                // Exit closes the window after the same confirmation. (Mono's Application.Exit
+                // raises FormClosing but not FormClosed, and posts a quit message, taken here so
+                // that the next dialogs open.)
+                form = ShownUnactivated();
+                Assert.Equal(new[] { Utils.AppMessage("901") }, Click(form, "ExitButton_Click"));
+                Assert.True(form.IsDisposed);
+                Application.DoEvents();
+            }
+            finally
+            {
+                form.Dispose();
+                before.Save(config);
+            }
+        }
+
+        [Fact]
+        public void PreventionAndProtectionPlanFillsTheSheetOfTheSelectedAssessment()
+        {
+            // The plan is a Custom2 product's: a licence sets that, so the test sets it itself.
+            Globals.productCustomization = ProductCustomizationType.Custom2;
+            var start = DateTime.Now.AddSeconds(-1);
+            var form = WithNewFile(out string file);
+            try
+            {
+                int lm, system = DBHandler.getMaxNodeId() + 1;
+                DBHandler.insertCompanyNode(system, "ENG", "Welding shop", system - 1, StructureLevelType.System, out lm);
+                DBHandler.insertCompanyNode(system + 1, "ENG", "Bay 1", system, StructureLevelType.Subsystem, out lm);
+                DBHandler.insertCompanyNode(system + 2, "ENG", "Section A", system + 1, StructureLevelType.Section, out lm);
+                DBHandler.insertTask(1, "ENG", "Welding", out lm);
+                DBHandler.insertShift(1, "ENG", "Day", out lm);
+                DBHandler.insertPosition(1, "ENG", "Welder", out lm);
+                DBHandler.insertMeasureCategory(1, "ENG", "Technical", out lm);
+                DBHandler.insertMeasureCategory(2, "ENG", "Organizational", out lm);
+                DBHandler.insertMeasureResponsible(1, "ENG", "Foreman", out lm);
+                DBHandler.insertHazard(1, "ENG", "Noise", out lm);
+                DBHandler.insertHazardMeasure(1, 1, "ENG", "Ear plugs", 1, "", out lm);
+                DBHandler.insertHazardMeasure(1, 2, "ENG", "Enclosure", 2, "", out lm);
+                DBHandler.insertRA(new RAType(-1, system + 2, 0, DateTime.Today, Globals.MinDate, "Ann", "Bob", 1, "Cid", 1, 3, "ENG"));
+                int ra = DBHandler.readRAs("ENG", "").Single().Id;
+                lm = 0;
+                DBHandler.insertRAHazard(ra, 1, ref lm, true);
+                foreach (var m in new[] {
+                    new RAHazardMeasureType(-1, ra, 1, 1, "", false, Globals.MinDate, 1, "", 1, "", "", "", "Fit them", 0, "ENG", null, ""),
+                    new RAHazardMeasureType(-1, ra, 1, 2, "", false, Globals.MinDate, 2, "", -1, "", "", "", "", 0, "ENG", null, "June 2026") })
+                {
+                    var measure = m;
+                    DBHandler.insertRAHazardMeasure(ref measure);
+                }
+                var evaluation = new RARiskEvaluationType(-1, ra, 1, 1, "Welder", 2, 3, -1, 1, 1, -1, 0);
+                DBHandler.insertRARiskEvaluation(ref evaluation);
+
+                // The assessment chosen in the tree, then Print > Prevention and Protection Plan.
+                Call(form, "BuildCompanyTree", false);
+                var tree = (TreeView)Field(form, "CompanyTree");
+                ClosingDialogs(form, () => tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0].Nodes[0].Nodes[0]);
+                ClosingDialogs(form, () => ((ToolStripMenuItem)Field(form, "PPPMenuItem")).PerformClick());
+
+                // The Excel stand-in hands the sheet over as a CSV file in the temp folder.
+                var sheet = new DirectoryInfo(Path.GetTempPath()).GetFiles("PPP *.csv").Single(f => f.LastWriteTime >= start);
+                string csv = File.ReadAllText(sheet.FullName);
+                sheet.Delete();
+                Assert.Contains("\"PREVENTION and PROTECTION PLAN\"", csv);
+                Assert.Contains("\"1\",\"Welder\",\"Noise\",\"1. Ear plugs\",\"2. Enclosure\",\"\",\"\",\"1. Fit them\",\"2. June 2026\",\"1. Foreman\",\"\"", csv);
+            }
+            finally
+            {
+                Globals.productCustomization = ProductCustomizationType.None;
+                Dispose(form, file);
+            }
+        }
+    }
+}
