@@ -187,8 +187,9 @@ namespace RAM
                 }
                 // Columns 4, 8 and 12 are left out, so writing them does not mark the row for
                 // saving. The risk levels set by updateRiskLevel are among the values written this
-                // way.
-                if (e.ColumnIndex != 12 && e.ColumnIndex != 4 && e.ColumnIndex != 8)
+                // way. RowChanged itself is skipped too, as in the measures grid, so writing it
+                // does not raise this handler over and over.
+                if (e.ColumnIndex != 12 && e.ColumnIndex != 4 && e.ColumnIndex != 8 && dg.Columns[e.ColumnIndex].Name != "RowChanged")
                     dg.Rows[e.RowIndex].Cells["RowChanged"].Value = "True";
             }
         }

@@ -605,6 +605,9 @@ namespace RAM {
 				// A -1 choice is written only if the row already had a position, so an untouched
 				// new row is not marked changed.
 				if (assessment.Value > -1 || aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].Cells["PositionId"].Value != null) {
+					// As for measures, the position goes to a row of its own, added before the row
+					// for new records.
+					if (aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].IsNewRow) aEvaluationsDataGrid[index].Rows.Add();
 					aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].Cells["PositionId"].Value = assessment.Value;
 					aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].Cells["PositionName"].Value = assessment.Key;
 					// RowChanged "True" marks the row so its edits can be picked up later.

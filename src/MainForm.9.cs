@@ -294,6 +294,9 @@ namespace RAM
 			{
 				if (aMeasuresDataGrid[currentHazardRow].Rows[currentMeasureRow[currentHazardRow]].IsNewRow)
 				{
+					// The row for new records keeps no values set on it, so the choice goes to a
+					// row of its own, added just before it.
+					aMeasuresDataGrid[currentHazardRow].Rows.Add();
 					if (Globals.RAMeasureVisibleColumns.IndexOf("Implemented") > -1) aMeasuresDataGrid[currentHazardRow].Rows[currentMeasureRow[currentHazardRow]].Cells["Implemented"].Value = true;
 					else aMeasuresDataGrid[currentHazardRow].Rows[currentMeasureRow[currentHazardRow]].Cells["Implemented"].Value = false;
 				}

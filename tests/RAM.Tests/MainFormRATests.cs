@@ -1,0 +1,271 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Microsoft.Reporting.WinForms;
+using Xunit;
+using static RAM.RAMTypes;
+
+namespace RAM.Tests
+{
+    using static MainWindow;
+
+    /// <summary>The risk assessment panel of the main window, driven through its own handlers on a new file.</summary>
+    public class MainFormRATests
+    {
+        const string L = "ENG";
+
+        static T F<T>(object o, string name) => (T)Field(o, name);
+
+        /// <summary>The first hazard row's control in one of the panel's per-row lists.</summary>
+        static T Row<T>(MainForm form, string list) => F<Collection<T>>(form, list)[0];
+
+        /// <summary>
+        /// Plant > Line > Workshop with an assessment of Welding, and the catalogue to fill it from:
+        /// hazard Noise with factor Grinder and measure Ear plugs, position Welder, severity 2 and
+        /// likelihood 3 rated Moderate. Assessed, the assessment holds them already. The window's tree
+        /// is built again and the assessment selected in it.
+        /// </summary>
+        static void SelectRA(MainForm form, bool assessed = false)
+        {
+            int lm, id, system = DBHandler.getMaxNodeId() + 1;
+            DBHandler.insertCompanyNode(system, L, "Plant", system - 1, StructureLevelType.System, out lm);
+            DBHandler.insertCompanyNode(system + 1, L, "Line", system, StructureLevelType.Subsystem, out lm);
+            DBHandler.insertCompanyNode(system + 2, L, "Workshop", system + 1, StructureLevelType.Section, out lm);
+            DBHandler.insertTask(1, L, "Welding", out lm);
+            DBHandler.insertShift(1, L, "Day", out lm);
+            DBHandler.insertPosition(1, L, "Welder", out lm);
+            DBHandler.insertHazard(1, L, "Noise", out lm);
+            DBHandler.insertHazardFactor(1, 1, L, "Grinder", out lm);
+            DBHandler.insertHazardMeasure(1, 1, L, "Ear plugs", -1, "Noise act", out lm);
+            DBHandler.insertSeverity(2, L, "Serious", "", out id, out lm);
+            DBHandler.insertLikelihood(3, L, "Likely", "", out id, out lm);
+            DBHandler.insertRiskRating(L, 1, 1, 10, "Moderate", 255, "", out id, out lm);
+            DBHandler.insertRiskResult(2, 3, -1, 1);
+            DBHandler.insertRA(new RAType(-1, system + 2, 0, DateTime.Today, Globals.MinDate, "Ann", "Bob", 1, "Safety", 1, 3, L));
+            if (assessed)
+            {
+                int ra = DBHandler.readRAs(L, "").Single().Id;
+                lm = 0;
+                DBHandler.insertRAHazard(ra, 1, ref lm, true);
+                DBHandler.insertRAHazardFactor(ra, 1, 1, ref lm);
+                var m = new RAHazardMeasureType(-1, ra, 1, 1, "", false, DateTime.Today, -1, "", -1, "", "", "", "", 0, L, null, "");
+                DBHandler.insertRAHazardMeasure(ref m);
+                var e = new RARiskEvaluationType(-1, ra, 1, 1, "", 2, 3, -1, -1, -1, -1, 0);
+                DBHandler.insertRARiskEvaluation(ref e);
+            }
+            Call(form, "BuildCompanyTree", false);
+            Reselect(form);
+        }
+
+        /// <summary>Selects the assessment in the tree, as a click on it does.</summary>
+        static void Reselect(MainForm form)
+        {
+            var tree = F<TreeView>(form, "CompanyTree");
+            tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+        }
+
+        /// <summary>Clicks a cell of the first row of a panel grid and picks the first entry of the list it opens.</summary>
+        static void Pick(MainForm form, string grid, int column, string list)
+        {
+            Call(form, grid + "_CellClick", Row<DataGridView>(form, grid), new DataGridViewCellEventArgs(column, 0));
+            Row<ComboBox>(form, list).SelectedIndex = 0;
+        }
+
+        [Fact]
+        public void TheTabsAndAHazardWithItsFactorMeasureAndEvaluationAreSavedAndReadBack()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                SelectRA(form);
+                Assert.True(F<TabControl>(form, "RATabControl").Visible);
+                Assert.Equal("Ann", F<TextBox>(form, "PreparedByTextBox").Text);
+                F<TextBox>(form, "PreparedByTextBox").Text = "Dan";
+                F<TextBox>(form, "NoOfEmployeesTextBox").Text = "5";
+                F<TextBox>(form, "TaskDescriptionTextBox").Text = "Cutting steel";
+                F<TextBox>(form, "FloorsTextBox").Text = "Concrete";
+
+                // The assessment tab: the hazard picked in the empty row, then its factor,
+                // measure and evaluation, each stored as the row is left.
+                F<TabControl>(form, "RATabControl").SelectTab(3);
+                Call(form, "aHazardTextBox_Click", Row<TextBox>(form, "aHazardTextBox"), EventArgs.Empty);
+                Row<ComboBox>(form, "aHazardComboBox").SelectedIndex = 0;
+                Assert.Equal("Noise", Row<TextBox>(form, "aHazardTextBox").Text);
+                Pick(form, "aFactorsDataGrid", 0, "aFactorsComboBox");
+                Pick(form, "aMeasuresDataGrid", 0, "aMeasuresComboBox");
+                Call(form, "aMeasuresDataGrid_RowLeave", Row<DataGridView>(form, "aMeasuresDataGrid"), new DataGridViewCellEventArgs(0, 0));
+                Pick(form, "aEvaluationsDataGrid", 0, "aPositionsComboBox");
+                Pick(form, "aEvaluationsDataGrid", 1, "aSeveritiesComboBox");
+                Pick(form, "aEvaluationsDataGrid", 2, "aLikelihoodComboBox");
+                Call(form, "aEvaluationsDataGrid_RowLeave", Row<DataGridView>(form, "aEvaluationsDataGrid"), new DataGridViewCellEventArgs(0, 0));
+                Assert.Equal("Moderate", F<Label>(form, "TaskGeneralRiskValueLabel").Text);
+                // A second hazard row is offered once the first has its hazard.
+                Click(form, "AddHazardButton_Click");
+                Assert.Equal(2, F<Collection<TextBox>>(form, "aHazardTextBox").Count);
+
+                // Close saves the tabs; the file opened again shows all of it.
+                Click(form, "CloseFileButton_Click");
+                Assert.Contains("LoginForm", Click(form, "OpenFileButton_Click", file));
+                Reselect(form);
+                Assert.Equal(("Dan", "5", "Cutting steel", "Concrete"), (F<TextBox>(form, "PreparedByTextBox").Text,
+                    F<TextBox>(form, "NoOfEmployeesTextBox").Text, F<TextBox>(form, "TaskDescriptionTextBox").Text, F<TextBox>(form, "FloorsTextBox").Text));
+                F<TabControl>(form, "RATabControl").SelectTab(3);
+                Assert.Equal("Noise", Assert.Single(F<Collection<TextBox>>(form, "aHazardTextBox")).Text);
+                Assert.Equal("Grinder", Row<DataGridView>(form, "aFactorsDataGrid")["FactorName", 0].Value);
+                Assert.Equal("Ear plugs", Row<DataGridView>(form, "aMeasuresDataGrid")["MeasureName", 0].Value);
+                var evaluation = Row<DataGridView>(form, "aEvaluationsDataGrid").Rows[0];
+                Assert.Equal(("Welder", "2", "3", "Moderate"), (evaluation.Cells["PositionName"].Value, evaluation.Cells["Severity"].Value,
+                    evaluation.Cells["Likelihood"].Value, evaluation.Cells["Risk"].Value));
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
+        public void ARevisionStoresTheReportAndShowsInTheHistoryWhereItIsDeleted()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                SelectRA(form, true);
+                var history = F<DataGridView>(form, "HistoryDataGrid");
+                Assert.False(history.Visible);
+
+                // The assessment's menu: Revision, confirmed.
+                Assert.Equal(new[] { string.Format(Utils.AppMessage("84"), 1) }, Click(form, "MenuReviseRAHandler"));
+                Assert.Equal("1", F<Label>(form, "RevisionNumText").Text);
+                Assert.True(history.Visible);
+                var row = Assert.Single(history.Rows.Cast<DataGridViewRow>());
+                Assert.Equal((0, DateTime.Today.ToShortDateString()), (row.Cells["RevisionNum"].Value, row.Cells["RevisionDate"].Value));
+                string pdf = Encoding.GetEncoding("ISO-8859-1").GetString(DBHandler.getRevision(DBHandler.readRAs(L, "").Single().Id, 0, L).PDFFile);
+                Assert.StartsWith("%PDF", pdf);
+                Assert.Contains("(Noise | Grinder", pdf);
+
+                // The history's delete button, confirmed.
+                ClosingDialogs(form, () => Call(form, "HistoryDataGrid_CellContentClick", history, new DataGridViewCellEventArgs(3, 0)));
+                Assert.Empty(history.Rows);
+                Assert.Empty(DBHandler.readRevisions(DBHandler.readRAs(L, "").Single().Id, L));
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
+        public void AFileIsLinkedToTheTaskDescriptionAndToAMeasureAndRemoved()
+        {
+            var form = WithNewFile(out string file);
+            string linked = Path.Combine(Path.GetTempPath(), "RAM.Tests.Linked." + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(linked, "steel");
+            try
+            {
+                SelectRA(form, true);
+                int ra = DBHandler.readRAs(L, "").Single().Id;
+                var name = F<TextBox>(form, "TaskDescriptionFileTextBox");
+
+                Click(form, "TaskDescriptionFileAttachButton_Click", linked);
+                Assert.Equal(Path.GetFileName(linked), name.Text);
+                var attached = DBHandler.getRAAttachedFile(ra, L, "TaskDescription");
+                Assert.Equal((Path.GetFileName(linked), "steel"), (attached.FileName, Encoding.ASCII.GetString(attached.FileObject)));
+                Assert.Equal(new[] { string.Format(Utils.AppMessage("123"), Path.GetFileName(linked)) }, Click(form, "TaskDescriptionFileRemoveButton_Click"));
+                Assert.Equal("", name.Text);
+                Assert.Null(DBHandler.getRAAttachedFile(ra, L, "TaskDescription"));
+
+                // A measure's file buttons show over its linked file cell as the mouse passes.
+                F<TabControl>(form, "RATabControl").SelectTab(3);
+                var measures = Row<DataGridView>(form, "aMeasuresDataGrid");
+                var move = new DataGridViewCellMouseEventArgs(6, 0, 1, 1, new MouseEventArgs(MouseButtons.None, 0, 1, 1, 0));
+                Call(form, "aMeasuresDataGrid_CellMouseMove", measures, move);
+                ClosingDialogs(form, () => Row<Button>(form, "aMeasureLinkedFileAttachButton").PerformClick(), linked);
+                Assert.Equal(Path.GetFileName(linked), measures["LinkedFileName", 0].Value);
+                Assert.Equal("steel", Encoding.ASCII.GetString(DBHandler.getRAHazardMeasureLinkedFile(ra, 1, 1, L).FileObject));
+                Call(form, "aMeasuresDataGrid_CellMouseMove", measures, move);
+                ClosingDialogs(form, () => Row<Button>(form, "aMeasureLinkedFileRemoveButton").PerformClick());
+                Assert.Null(measures["LinkedFileName", 0].Value);
+                Assert.Null(DBHandler.getRAHazardMeasureLinkedFile(ra, 1, 1, L));
+            }
+            finally
+            {
+                Dispose(form, file);
+                File.Delete(linked);
+            }
+        }
+
+        /// <summary>Runs a print menu item and returns the lines of the report window it opens, closed again.</summary>
+        static string[] Printed(MainForm form, string item)
+        {
+            Assert.Empty(Click(form, item));
+            using (var report = Application.OpenForms.Cast<Form>().Single(f => f is RAReportFixed || f is RAReportMeasuresOnly))
+                return F<ReportViewer>(report, "reportViewer1").Controls[0].Text.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+        }
+
+        [Fact]
+        public void ThePrintMenuShowsTheAssessmentInEachOfItsFourReports()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                SelectRA(form, true);
+                // An edit not saved yet is saved first, so the report shows it.
+                F<TextBox>(form, "PreparedByTextBox").Text = "Dan";
+                var full = Printed(form, "selectedRAToolStripMenuItem_Click");
+                Assert.Contains(full, l => l.EndsWith("| Welding | Day | 3 | 0 | " + DateTime.Today.ToString() + " |  | Dan | Bob | Safety"));
+                Assert.Contains("OnlyRiskEvaluations: False", full);
+                Assert.Contains("NotExtended: True", full);
+                var extended = Printed(form, "selectedRAExtendedToolStripMenuItem_Click");
+                Assert.Contains("NotExtended: False", extended);
+                var table = Printed(form, "selectedRAOnlyEiskAssessmentToolStripMenuItem_Click");
+                Assert.Contains("OnlyRiskEvaluations: True", table);
+                var measures = Printed(form, "selectedRAMeasuresOnlyToolStripMenuItem_Click");
+                Assert.DoesNotContain("[RARiskEvaluations]", measures);
+                foreach (var lines in new[] { full, extended, table, measures })
+                {
+                    Assert.Contains("Noise | Grinder", lines);
+                    Assert.Contains("Ear plugs |  |  | " + DateTime.Today.ToShortDateString(), lines);
+                    Assert.Equal(lines != measures, lines.Contains("Welder | 2 | 3"));
+                }
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
+        public void TheMeasureColumnsChosenShowInTheAssessmentAndAreKeptInTheFile()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                SelectRA(form, true);
+                F<TabControl>(form, "RATabControl").SelectTab(3);
+                Assert.False(Row<DataGridView>(form, "aMeasuresDataGrid").Columns["Comments"].Visible);
+
+                // The column choice: Comments in the panel, Responsible added in the report.
+                Assert.Contains("ColumnSelectForm", Click(form, "ColumnSelectLabel_Click", null, f =>
+                {
+                    var panel = F<ListBox>(f, "ColumnSelectListBox");
+                    panel.SetSelected(panel.Items.IndexOf("Comments"), true);
+                    var report = F<ListBox>(f, "ReportColumnsListBox");
+                    report.SetSelected(report.Items.IndexOf("Responsible"), true);
+                    return false;
+                }));
+                var columns = Row<DataGridView>(form, "aMeasuresDataGrid").Columns;
+                Assert.True(columns["Comments"].Visible);
+                Assert.False(columns["DueDate"].Visible);
+                Assert.Equal("Comments", DBHandler.getSetting("RAMeasureVisibleColumns"));
+                Assert.Equal("DueDate,Responsible", DBHandler.getSetting("RepRAMeasureVisibleColumns"));
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+    }
+}
