@@ -1,16 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
 namespace RAM.Tests
 {
+    using static MainWindow;
+
     public class HazardsFormTests : IDisposable
     {
-        static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
         /// <summary>The texts of the message boxes shown, each answered with its first button.</summary>
         readonly List<string> boxes = new List<string>();
@@ -46,9 +45,9 @@ namespace RAM.Tests
         public void AddsRenamesAndDeletesAHazardWithItsFactorAndMeasure()
         {
             Open();
-            var hazards = Get<DataGridView>(form, "HazardsDataGrid");
-            var factors = Get<DataGridView>(form, "FactorsDataGrid");
-            var measures = Get<DataGridView>(form, "MeasuresDataGrid");
+            var hazards = Field<DataGridView>(form, "HazardsDataGrid");
+            var factors = Field<DataGridView>(form, "FactorsDataGrid");
+            var measures = Field<DataGridView>(form, "MeasuresDataGrid");
 
             Type(hazards, hazards.Rows.Add(), "ENG", "Noise");
             int hazardId = (int)hazards.CurrentRow.Cells["HazardId"].Value;
@@ -86,7 +85,7 @@ namespace RAM.Tests
         public void DeletingAHazardThatAnRAUsesIsRefused()
         {
             Open();
-            var hazards = Get<DataGridView>(form, "HazardsDataGrid");
+            var hazards = Field<DataGridView>(form, "HazardsDataGrid");
             int row = hazards.Rows.Add();
             Type(hazards, row, "ENG", "Falls");
             int hazardId = (int)hazards["HazardId", row].Value;

@@ -1,18 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
 namespace RAM.Tests
 {
+    using static MainWindow;
+
     public class LoginDialogsTests
     {
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
-
         static void Type(Form f, string box, string text) => Field<TextBox>(f, box).Text = text;
 
         // Shows the dialog, runs the steps once it is up, and answers each MessageBox it raises.
@@ -69,7 +66,7 @@ namespace RAM.Tests
             {
                 var grid = Field<DataGridView>(f, "UsersDataGrid");
                 grid.CurrentCell = grid.Rows[0].Cells["Name"];
-                f.GetType().GetMethod("ResetPasswordButton_Click", Any).Invoke(f, new object[] { null, EventArgs.Empty });
+                Call(f, "ResetPasswordButton_Click", null, EventArgs.Empty);
                 f.Close();
             });
             Assert.Equal(2, boxes.Count);
@@ -140,7 +137,7 @@ namespace RAM.Tests
             var panel = new Panel { Width = 100, Height = 50 };
             new ResizeableControl(panel);
             void Mouse(string ev, MouseButtons b, int x, int y) =>
-                typeof(Control).GetMethod(ev, Any).Invoke(panel, new object[] { new MouseEventArgs(b, 1, x, y, 0) });
+                Call(panel, ev, new MouseEventArgs(b, 1, x, y, 0));
 
             Mouse("OnMouseDown", MouseButtons.Left, 50, 20);
             Mouse("OnMouseMove", MouseButtons.Left, 80, 40);

@@ -17,10 +17,8 @@ namespace RAM.Tests
     {
         const string L = "ENG";
 
-        static T F<T>(object o, string name) => (T)Field(o, name);
-
         /// <summary>The first hazard row's control in one of the panel's per-row lists.</summary>
-        static T Row<T>(MainForm form, string list) => F<Collection<T>>(form, list)[0];
+        static T Row<T>(MainForm form, string list) => Field<Collection<T>>(form, list)[0];
 
         /// <summary>
         /// Plant > Line > Workshop with an assessment of Welding, and the catalogue to fill it from:
@@ -63,7 +61,7 @@ namespace RAM.Tests
         /// <summary>Selects the assessment in the tree, as a click on it does.</summary>
         static void Reselect(MainForm form)
         {
-            var tree = F<TreeView>(form, "CompanyTree");
+            var tree = Field<TreeView>(form, "CompanyTree");
             tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0].Nodes[0].Nodes[0];
         }
 
@@ -81,16 +79,16 @@ namespace RAM.Tests
             try
             {
                 SelectRA(form);
-                Assert.True(F<TabControl>(form, "RATabControl").Visible);
-                Assert.Equal("Ann", F<TextBox>(form, "PreparedByTextBox").Text);
-                F<TextBox>(form, "PreparedByTextBox").Text = "Dan";
-                F<TextBox>(form, "NoOfEmployeesTextBox").Text = "5";
-                F<TextBox>(form, "TaskDescriptionTextBox").Text = "Cutting steel";
-                F<TextBox>(form, "FloorsTextBox").Text = "Concrete";
+                Assert.True(Field<TabControl>(form, "RATabControl").Visible);
+                Assert.Equal("Ann", Field<TextBox>(form, "PreparedByTextBox").Text);
+                Field<TextBox>(form, "PreparedByTextBox").Text = "Dan";
+                Field<TextBox>(form, "NoOfEmployeesTextBox").Text = "5";
+                Field<TextBox>(form, "TaskDescriptionTextBox").Text = "Cutting steel";
+                Field<TextBox>(form, "FloorsTextBox").Text = "Concrete";
 
                 // The assessment tab: the hazard picked in the empty row, then its factor,
                 // measure and evaluation, each stored as the row is left.
-                F<TabControl>(form, "RATabControl").SelectTab(3);
+                Field<TabControl>(form, "RATabControl").SelectTab(3);
                 Call(form, "aHazardTextBox_Click", Row<TextBox>(form, "aHazardTextBox"), EventArgs.Empty);
                 Row<ComboBox>(form, "aHazardComboBox").SelectedIndex = 0;
                 Assert.Equal("Noise", Row<TextBox>(form, "aHazardTextBox").Text);
@@ -101,19 +99,19 @@ namespace RAM.Tests
                 Pick(form, "aEvaluationsDataGrid", 1, "aSeveritiesComboBox");
                 Pick(form, "aEvaluationsDataGrid", 2, "aLikelihoodComboBox");
                 Call(form, "aEvaluationsDataGrid_RowLeave", Row<DataGridView>(form, "aEvaluationsDataGrid"), new DataGridViewCellEventArgs(0, 0));
-                Assert.Equal("Moderate", F<Label>(form, "TaskGeneralRiskValueLabel").Text);
+                Assert.Equal("Moderate", Field<Label>(form, "TaskGeneralRiskValueLabel").Text);
                 // A second hazard row is offered once the first has its hazard.
                 Click(form, "AddHazardButton_Click");
-                Assert.Equal(2, F<Collection<TextBox>>(form, "aHazardTextBox").Count);
+                Assert.Equal(2, Field<Collection<TextBox>>(form, "aHazardTextBox").Count);
 
                 // Close saves the tabs; the file opened again shows all of it.
                 Click(form, "CloseFileButton_Click");
                 Assert.Contains("LoginForm", Click(form, "OpenFileButton_Click", file));
                 Reselect(form);
-                Assert.Equal(("Dan", "5", "Cutting steel", "Concrete"), (F<TextBox>(form, "PreparedByTextBox").Text,
-                    F<TextBox>(form, "NoOfEmployeesTextBox").Text, F<TextBox>(form, "TaskDescriptionTextBox").Text, F<TextBox>(form, "FloorsTextBox").Text));
-                F<TabControl>(form, "RATabControl").SelectTab(3);
-                Assert.Equal("Noise", Assert.Single(F<Collection<TextBox>>(form, "aHazardTextBox")).Text);
+                Assert.Equal(("Dan", "5", "Cutting steel", "Concrete"), (Field<TextBox>(form, "PreparedByTextBox").Text,
+                    Field<TextBox>(form, "NoOfEmployeesTextBox").Text, Field<TextBox>(form, "TaskDescriptionTextBox").Text, Field<TextBox>(form, "FloorsTextBox").Text));
+                Field<TabControl>(form, "RATabControl").SelectTab(3);
+                Assert.Equal("Noise", Assert.Single(Field<Collection<TextBox>>(form, "aHazardTextBox")).Text);
                 Assert.Equal("Grinder", Row<DataGridView>(form, "aFactorsDataGrid")["FactorName", 0].Value);
                 Assert.Equal("Ear plugs", Row<DataGridView>(form, "aMeasuresDataGrid")["MeasureName", 0].Value);
                 var evaluation = Row<DataGridView>(form, "aEvaluationsDataGrid").Rows[0];
@@ -133,12 +131,12 @@ namespace RAM.Tests
             try
             {
                 SelectRA(form, true);
-                var history = F<DataGridView>(form, "HistoryDataGrid");
+                var history = Field<DataGridView>(form, "HistoryDataGrid");
                 Assert.False(history.Visible);
 
                 // The assessment's menu: Revision, confirmed.
                 Assert.Equal(new[] { string.Format(Utils.AppMessage("84"), 1) }, Click(form, "MenuReviseRAHandler"));
-                Assert.Equal("1", F<Label>(form, "RevisionNumText").Text);
+                Assert.Equal("1", Field<Label>(form, "RevisionNumText").Text);
                 Assert.True(history.Visible);
                 var row = Assert.Single(history.Rows.Cast<DataGridViewRow>());
                 Assert.Equal((0, DateTime.Today.ToShortDateString()), (row.Cells["RevisionNum"].Value, row.Cells["RevisionDate"].Value));
@@ -167,7 +165,7 @@ namespace RAM.Tests
             {
                 SelectRA(form, true);
                 int ra = DBHandler.readRAs(L, "").Single().Id;
-                var name = F<TextBox>(form, "TaskDescriptionFileTextBox");
+                var name = Field<TextBox>(form, "TaskDescriptionFileTextBox");
 
                 Click(form, "TaskDescriptionFileAttachButton_Click", linked);
                 Assert.Equal(Path.GetFileName(linked), name.Text);
@@ -178,7 +176,7 @@ namespace RAM.Tests
                 Assert.Null(DBHandler.getRAAttachedFile(ra, L, "TaskDescription"));
 
                 // A measure's file buttons show over its linked file cell as the mouse passes.
-                F<TabControl>(form, "RATabControl").SelectTab(3);
+                Field<TabControl>(form, "RATabControl").SelectTab(3);
                 var measures = Row<DataGridView>(form, "aMeasuresDataGrid");
                 var move = new DataGridViewCellMouseEventArgs(6, 0, 1, 1, new MouseEventArgs(MouseButtons.None, 0, 1, 1, 0));
                 Call(form, "aMeasuresDataGrid_CellMouseMove", measures, move);
@@ -202,7 +200,7 @@ namespace RAM.Tests
         {
             Assert.Empty(Click(form, item));
             using (var report = Application.OpenForms.Cast<Form>().Single(f => f is RAReportFixed || f is RAReportMeasuresOnly))
-                return F<ReportViewer>(report, "reportViewer1").Controls[0].Text.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+                return Field<ReportViewer>(report, "reportViewer1").Controls[0].Text.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
         }
 
         [Fact]
@@ -213,7 +211,7 @@ namespace RAM.Tests
             {
                 SelectRA(form, true);
                 // An edit not saved yet is saved first, so the report shows it.
-                F<TextBox>(form, "PreparedByTextBox").Text = "Dan";
+                Field<TextBox>(form, "PreparedByTextBox").Text = "Dan";
                 var full = Printed(form, "selectedRAToolStripMenuItem_Click");
                 Assert.Contains(full, l => l.EndsWith("| Welding | Day | 3 | 0 | " + DateTime.Today.ToString() + " |  | Dan | Bob | Safety"));
                 Assert.Contains("OnlyRiskEvaluations: False", full);
@@ -244,15 +242,15 @@ namespace RAM.Tests
             try
             {
                 SelectRA(form, true);
-                F<TabControl>(form, "RATabControl").SelectTab(3);
+                Field<TabControl>(form, "RATabControl").SelectTab(3);
                 Assert.False(Row<DataGridView>(form, "aMeasuresDataGrid").Columns["Comments"].Visible);
 
                 // The column choice: Comments in the panel, Responsible added in the report.
                 Assert.Contains("ColumnSelectForm", Click(form, "ColumnSelectLabel_Click", null, f =>
                 {
-                    var panel = F<ListBox>(f, "ColumnSelectListBox");
+                    var panel = Field<ListBox>(f, "ColumnSelectListBox");
                     panel.SetSelected(panel.Items.IndexOf("Comments"), true);
-                    var report = F<ListBox>(f, "ReportColumnsListBox");
+                    var report = Field<ListBox>(f, "ReportColumnsListBox");
                     report.SetSelected(report.Items.IndexOf("Responsible"), true);
                     return false;
                 }));

@@ -17,6 +17,8 @@ namespace RAM.Tests
 
         public static object Field(object o, string name) => o.GetType().GetField(name, Instance).GetValue(o);
 
+        public static T Field<T>(object o, string name) => (T)Field(o, name);
+
         public static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Instance).Invoke(o, args);
 
         static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
 using Xunit;
@@ -9,6 +8,8 @@ using static RAM.RAMTypes;
 
 namespace RAM.Tests
 {
+    using static MainWindow;
+
     public class MonitoringFormTests
     {
         const string L = "ENG";
@@ -56,11 +57,6 @@ namespace RAM.Tests
             return form;
         }
 
-        static T Field<T>(object form, string name)
-        {
-            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
         /// <summary>The rows a grid shows, each as "value | value | ...".</summary>
         static string[] Rows(MonitoringForm form, string grid)
         {
@@ -106,7 +102,7 @@ namespace RAM.Tests
                 for (int i = 0; i < 4; i++)
                 {
                     tabs.SelectedIndex = i;
-                    form.GetType().GetMethod("PrintButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                    Call(form, "PrintButton_Click", null, EventArgs.Empty);
                     using (var report = Application.OpenForms.Cast<Form>().Single(f => f.GetType() == reports[i]))
                     {
                         var viewer = Field<ReportViewer>(report, "reportViewer1");

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
@@ -10,12 +9,11 @@ using static RAM.RAMTypes;
 
 namespace RAM.Tests
 {
+    using static MainWindow;
+
     public class ReportTests
     {
-        private static ReportViewer Viewer(Form form)
-        {
-            return (ReportViewer)form.GetType().GetField("reportViewer1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
+        private static ReportViewer Viewer(Form form) => Field<ReportViewer>(form, "reportViewer1");
 
         /// <summary>The lines of the report page the form's viewer shows, once its Load has run.</summary>
         private static string[] Lines(Form form)
