@@ -33,6 +33,7 @@ namespace RAM
         public MeasureCategoriesForm()
         {
             InitializeComponent();
+            Utils.KeepNewRowEntries(MeasureCategoriesDataGrid);
         }
 
         /// <summary>

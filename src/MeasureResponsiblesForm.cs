@@ -20,6 +20,7 @@ namespace RAM
         public MeasureResponsiblesForm()
         {
             InitializeComponent();
+            Utils.KeepNewRowEntries(MeasureResponsiblesDataGrid);
         }
 
         #region GENERAL PURPOSE

@@ -59,6 +59,7 @@ namespace RAM
         public MethodologyForm()
         {
             InitializeComponent();
+            Utils.KeepNewRowEntries(SeverityDataGrid, LikelihoodDataGrid, ExposuresDataGrid, RiskRatingDataGrid);
         }
 
         private void FillSeverityGrid()

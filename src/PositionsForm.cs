@@ -21,6 +21,7 @@ namespace RAM
         public PositionsForm()
         {
             InitializeComponent();
+            Utils.KeepNewRowEntries(PositionsDataGrid);
         }
 
         private void FillGrid()

@@ -19,6 +19,7 @@ namespace RAM
 		public ShiftsForm()
 		{
 			InitializeComponent();
+			Utils.KeepNewRowEntries(ShiftsDataGrid);
 		}
 		
 		private void FillGrid()

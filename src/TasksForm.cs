@@ -24,6 +24,7 @@ namespace RAM
         public TasksForm()
         {
             InitializeComponent();
+            Utils.KeepNewRowEntries(TasksDataGrid);
         }
 
         /// <summary>

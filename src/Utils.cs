@@ -139,6 +139,34 @@ namespace RAM
         }
 
         /// <summary>
+        /// Under Mono the grid's row for new records stays that row, and reads every value as
+        /// empty, until the edit typed into it ends, so CellValueChanged never sees the first
+        /// entry. On .NET the row becomes a row of its own as soon as the edit begins; this does
+        /// the same under Mono, as Mono's EndEdit would do later. Nothing changes on .NET.
+        /// </summary>
+        /// <param name="grids">The grids whose new rows take entries.</param>
+        public static void KeepNewRowEntries(params DataGridView[] grids)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                return;
+            }
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            foreach (DataGridView grid in grids)
+            {
+                grid.CellBeginEdit += (sender, e) =>
+                {
+                    if (!e.Cancel && e.RowIndex == grid.NewRowIndex)
+                    {
+                        typeof(DataGridView).GetField("new_row_editing", flags).SetValue(grid, false);
+                        typeof(DataGridView).GetField("editing_row", flags).SetValue(grid, null);
+                        typeof(DataGridView).GetMethod("PrepareEditingRow", flags).Invoke(grid, new object[] { true, false });
+                    }
+                };
+            }
+        }
+
+        /// <summary>
         /// Place control under the relative one.
         /// </summary>
         /// <param name="control">The control to be moved.</param>

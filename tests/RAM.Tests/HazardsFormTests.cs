@@ -81,6 +81,37 @@ namespace RAM.Tests
             Assert.Empty(DBHandler.readAllHazardMeasures(hazardId));
         }
 
+        /// <summary>Edits the current cell as the keyboard and mouse do: BeginEdit, the editing control's value, EndEdit.</summary>
+        static void Edit(DataGridView grid, int row, string column, Action<Control> enter)
+        {
+            grid.CurrentCell = grid[column, row];
+            Assert.True(grid.BeginEdit(true));
+            enter(grid.EditingControl);
+            Assert.True(grid.EndEdit());
+        }
+
+        [Fact]
+        public void EntriesTypedIntoTheNewRowsAndACategoryPickedInItsCellAreStored()
+        {
+            Open();
+            var hazards = Field<DataGridView>(form, "HazardsDataGrid");
+            var factors = Field<DataGridView>(form, "FactorsDataGrid");
+            var measures = Field<DataGridView>(form, "MeasuresDataGrid");
+
+            Edit(hazards, hazards.NewRowIndex, "ENG", c => c.Text = "Noise");
+            Edit(hazards, hazards.NewRowIndex, "ENG", c => c.Text = "Fire");
+            Assert.Equal(new[] { "Fire", "Noise" }, DBHandler.readHazards("ENG").Select(h => h.Name).OrderBy(n => n));
+            hazards.CurrentCell = hazards["ENG", 0];
+            int hazardId = (int)hazards["HazardId", 0].Value;
+            Edit(factors, factors.NewRowIndex, "ENG", c => c.Text = "Loud machinery");
+            Edit(measures, measures.NewRowIndex, "ENG", c => c.Text = "Ear protection");
+            Edit(measures, 0, "Category", c => ((ComboBox)c).SelectedItem = "Organisational");
+            Assert.Equal("Loud machinery", DBHandler.readHazardFactors(hazardId, "ENG").Single().Name);
+            var measure = DBHandler.readHazardMeasures(hazardId, "ENG").Single();
+            Assert.Equal(new object[] { "Ear protection", 2 }, new object[] { measure.Name, measure.CategoryId });
+            Assert.Empty(boxes);
+        }
+
         [Fact]
         public void DeletingAHazardThatAnRAUsesIsRefused()
         {
