@@ -1137,7 +1137,10 @@ namespace RAM
                             dict.Add(RiskRatingDataGrid.Rows[i].Cells["Level"].Value.ToString(), Convert.ToInt32(RiskRatingDataGrid.Rows[i].Cells["LevelId"].Value.ToString()));
                         }
                     }
-                    RiskLevelComboBox.DataSource = new BindingSource(dict, null);
+                    // Mono's BindingSource throws over an empty dictionary, so without ratings
+                    // the combo stays unbound.
+                    if (dict.Count > 0)
+                        RiskLevelComboBox.DataSource = new BindingSource(dict, null);
                     RiskLevelComboBox.DisplayMember = "Key";
                     RiskLevelComboBox.ValueMember = "Value";
                     Rectangle rect = CalculatedResultsDataGrid.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, true);

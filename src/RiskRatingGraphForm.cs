@@ -234,7 +234,10 @@ namespace RAM
                 dict.Add(ratAll[i].Level, ratAll[i].LevelId);
             }
 
-            this.RiskLevelComboBox.DataSource = new BindingSource(dict, null);
+            // Mono's BindingSource throws over an empty dictionary, so without ratings the combo
+            // stays unbound, as the main window does with its lists.
+            if (dict.Count > 0)
+                this.RiskLevelComboBox.DataSource = new BindingSource(dict, null);
             this.RiskLevelComboBox.DisplayMember = "Key";
             this.RiskLevelComboBox.ValueMember = "Value";
             levelComboAct = true;

@@ -212,6 +212,9 @@ CREATE TABLE Exposures (
     LastModified  INTEGER
 );
 CREATE UNIQUE INDEX Exposures_Value ON Exposures (LangCode, Exposure);
+-- The two-parameter methodology adds a result for each severity, likelihood and exposure it reads
+-- here, and its exposure grid is hidden, so a new file holds its one exposure.
+INSERT INTO Exposures (LangCode, Exposure, Assessment, Description, LastModified) VALUES ('ENG', 1, '', '', 0);
 
 CREATE TABLE Exposures3 (
     Id            INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -252,8 +255,9 @@ CREATE TABLE RiskRating3 (
 CREATE UNIQUE INDEX RiskRating3_Level ON RiskRating3 (LangCode, LevelId);
 CREATE UNIQUE INDEX RiskRating3_Name ON RiskRating3 (LangCode, RiskLevel);
 
--- The risk matrix: the level of each severity/likelihood(/exposure) combination. Exposure is null
--- with two parameters, so the trigger compares it with IS.
+-- The risk matrix: the level of each severity/likelihood(/exposure) combination. With two
+-- parameters a new result holds the one exposure of Exposures and an updated one null, so the
+-- trigger compares Exposure with IS.
 CREATE TABLE RiskResults (
     Id            INTEGER PRIMARY KEY AUTOINCREMENT,
     Severity      INTEGER NOT NULL,

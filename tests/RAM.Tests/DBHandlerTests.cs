@@ -182,13 +182,15 @@ namespace RAM.Tests
             var severity = new SeverityType(id, L, 3, "Major", "Lost time", lm);
             Assert.Equal(Successful, DBHandler.updateSeverity(severity, out lm));
             Assert.Equal(Successful, DBHandler.insertLikelihood(4, L, "Likely", "Monthly", out id, out lm));
-            Assert.Equal(Successful, DBHandler.insertExposure(1, L, "Rare", "Yearly", out id, out lm));
+            Assert.Equal(Successful, DBHandler.insertExposure(2, L, "Rare", "Yearly", out id, out lm));
             Assert.Equal(Successful, DBHandler.insertRiskRating(L, 1, 1, 12, "High", 255, "Act now", out id, out lm));
             Assert.Equal(Successful, DBHandler.insertRiskResult(3, 4, -1, 1));
 
             Assert.Equal(("Major", "Lost time"), (Assert.Single(DBHandler.readSeverities(L)).Assessment, DBHandler.readSeverities(L)[0].Description));
             Assert.Equal(4, Assert.Single(DBHandler.readLikelihood(L)).Likelihood);
-            Assert.Equal("Rare", Assert.Single(DBHandler.readExposures(L)).Assessment);
+            // Beside the one exposure a new file holds for the two-parameter methodology.
+            Assert.Equal(new[] { 1, 2 }, DBHandler.readExposures(L).Select(e => e.Exposure));
+            Assert.Equal("Rare", DBHandler.readExposures(L)[1].Assessment);
             var rating = Assert.Single(DBHandler.readRiskRating(L));
             Assert.Equal((1, 12, "High", 255), (rating.FromRisk, rating.ToRisk, rating.Level, rating.Color));
             var result = Assert.Single(DBHandler.readRiskResults(L));

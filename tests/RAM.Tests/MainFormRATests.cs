@@ -24,9 +24,10 @@ namespace RAM.Tests
         /// Plant > Line > Workshop with an assessment of Welding, and the catalogue to fill it from:
         /// hazard Noise with factor Grinder and measure Ear plugs, position Welder, severity 2 and
         /// likelihood 3 rated Moderate. Assessed, the assessment holds them already. The window's tree
-        /// is built again and the assessment selected in it.
+        /// is built again and the assessment selected in it. Without the methodology, the file keeps
+        /// its own.
         /// </summary>
-        static void SelectRA(MainForm form, bool assessed = false)
+        static void SelectRA(MainForm form, bool assessed = false, bool methodology = true)
         {
             int lm, id, system = DBHandler.getMaxNodeId() + 1;
             DBHandler.insertCompanyNode(system, L, "Plant", system - 1, StructureLevelType.System, out lm);
@@ -38,10 +39,13 @@ namespace RAM.Tests
             DBHandler.insertHazard(1, L, "Noise", out lm);
             DBHandler.insertHazardFactor(1, 1, L, "Grinder", out lm);
             DBHandler.insertHazardMeasure(1, 1, L, "Ear plugs", -1, "Noise act", out lm);
-            DBHandler.insertSeverity(2, L, "Serious", "", out id, out lm);
-            DBHandler.insertLikelihood(3, L, "Likely", "", out id, out lm);
-            DBHandler.insertRiskRating(L, 1, 1, 10, "Moderate", 255, "", out id, out lm);
-            DBHandler.insertRiskResult(2, 3, -1, 1);
+            if (methodology)
+            {
+                DBHandler.insertSeverity(2, L, "Serious", "", out id, out lm);
+                DBHandler.insertLikelihood(3, L, "Likely", "", out id, out lm);
+                DBHandler.insertRiskRating(L, 1, 1, 10, "Moderate", 255, "", out id, out lm);
+                DBHandler.insertRiskResult(2, 3, -1, 1);
+            }
             DBHandler.insertRA(new RAType(-1, system + 2, 0, DateTime.Today, Globals.MinDate, "Ann", "Bob", 1, "Safety", 1, 3, L));
             if (assessed)
             {
@@ -65,11 +69,66 @@ namespace RAM.Tests
             tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0].Nodes[0].Nodes[0];
         }
 
-        /// <summary>Clicks a cell of the first row of a panel grid and picks the first entry of the list it opens.</summary>
-        static void Pick(MainForm form, string grid, int column, string list)
+        /// <summary>Clicks a cell of the first row of a panel grid and picks an entry, the first by default, of the list it opens.</summary>
+        static void Pick(MainForm form, string grid, int column, string list, int entry = 0)
         {
             Call(form, grid + "_CellClick", Row<DataGridView>(form, grid), new DataGridViewCellEventArgs(column, 0));
-            Row<ComboBox>(form, list).SelectedIndex = 0;
+            Row<ComboBox>(form, list).SelectedIndex = entry;
+        }
+
+        /// <summary>Types a row into a grid of the methodology form and leaves it, which saves it.</summary>
+        static void EnterRow(MethodologyForm methodology, string grid, params object[] cells)
+        {
+            var dg = Field<DataGridView>(methodology, grid);
+            int row = dg.Rows.Add();
+            for (int c = 0; c < cells.Length; c += 2)
+                dg[(string)cells[c], row].Value = cells[c + 1];
+            Call(methodology, grid + "_RowLeave", dg, new DataGridViewCellEventArgs(0, row));
+        }
+
+        [Fact]
+        public void TheMethodologyOfANewFileRatesAnEvaluation()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                // Each severity with each likelihood gets a result at the first level; 3 x 2 is
+                // raised to the second in the results grid.
+                var shown = Click(form, "MethodologyButton_Click", answer: f =>
+                {
+                    if (!(f is MethodologyForm methodology)) return false;
+                    EnterRow(methodology, "RiskRatingDataGrid", "Level", "Low", "Color", "00FF00", "Description", "Acceptable");
+                    EnterRow(methodology, "RiskRatingDataGrid", "Level", "High", "Color", "0000FF", "Description", "Not acceptable");
+                    EnterRow(methodology, "SeverityDataGrid", "Severity", "1", "Assessment", "Minor", "Description", "First aid");
+                    EnterRow(methodology, "SeverityDataGrid", "Severity", "3", "Assessment", "Major", "Description", "Lost time");
+                    EnterRow(methodology, "LikelihoodDataGrid", "Likelihood", "1", "Assessment", "Rare", "Description", "Yearly");
+                    EnterRow(methodology, "LikelihoodDataGrid", "Likelihood", "2", "Assessment", "Likely", "Description", "Monthly");
+                    var results = Field<DataGridView>(methodology, "CalculatedResultsDataGrid");
+                    int row = results.Rows.Cast<DataGridViewRow>().First(r => $"{r.Cells["Severity"].Value}x{r.Cells["Likelihood"].Value}" == "3x2").Index;
+                    Call(methodology, "CalculatedResultsDataGrid_CellClick", results, new DataGridViewCellEventArgs(3, row));
+                    Field<ComboBox>(methodology, "RiskLevelComboBox").SelectedIndex = 1;
+                    methodology.Close();
+                    return true;
+                });
+                Assert.Equal(new[] { "MethodologyForm" }, shown);
+                Assert.Equal(new[] { "1x1 Low", "1x2 Low", "3x1 Low", "3x2 High" },
+                    DBHandler.readRiskResults(L).Select(r => $"{r.Severity}x{r.Likelihood} {r.Level}").OrderBy(r => r));
+
+                SelectRA(form, methodology: false);
+                Field<TabControl>(form, "RATabControl").SelectTab(3);
+                Call(form, "aHazardTextBox_Click", Row<TextBox>(form, "aHazardTextBox"), EventArgs.Empty);
+                Row<ComboBox>(form, "aHazardComboBox").SelectedIndex = 0;
+                Pick(form, "aEvaluationsDataGrid", 0, "aPositionsComboBox");
+                Pick(form, "aEvaluationsDataGrid", 1, "aSeveritiesComboBox", 1);
+                Pick(form, "aEvaluationsDataGrid", 2, "aLikelihoodComboBox", 1);
+                Call(form, "aEvaluationsDataGrid_RowLeave", Row<DataGridView>(form, "aEvaluationsDataGrid"), new DataGridViewCellEventArgs(0, 0));
+                Assert.Equal("High", Row<DataGridView>(form, "aEvaluationsDataGrid")["Risk", 0].Value);
+                Assert.Equal("High", Field<Label>(form, "TaskGeneralRiskValueLabel").Text);
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
         }
 
         [Fact]
