@@ -660,7 +660,9 @@ namespace RAM
 
         private void ExitButton_Click(object sender, EventArgs e)
         {
-            Application.Exit();
+            // Closing the main window ends the program as Application.Exit does; under Mono only
+            // this raises FormClosed, which saves the settings, after FormClosing.
+            Close();
         }
         #endregion File Menu
 

@@ -664,10 +664,10 @@ namespace RAM {
                         MessageBox.Show(string.Format(Utils.AppMessage("108"), taskSelectedItem.Key), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         break;
                     case RecordUpdateStateType.Successful:
-                        // On success the pending-changes flag is cleared and the node text and tag
-                        // are rebuilt with the new stamp, so the next update passes the
-                        // concurrency check.
+                        // On success the pending-changes flag is cleared, and the new stamp is kept
+                        // for the next update's concurrency check and rebuilt into the node's tag.
                         raChangesExist = false;
+                        currentRALastModified = lastModified;
                         selectedNode.Text = taskSelectedItem.Key.Trim();
                         selectedNode.Tag = currentRAId.ToString() + "_" + taskSelectedItem.Value.ToString() + "_" + lastModified.ToString();
                         res = true;

@@ -269,14 +269,19 @@ namespace RAM.Tests
             try
             {
                 SelectRA(form, true);
+                // Stamps count seconds: the first save gets a stamp of its own.
+                System.Threading.Thread.Sleep(1000);
                 // An edit not saved yet is saved first, so the report shows it.
                 Field<TextBox>(form, "PreparedByTextBox").Text = "Dan";
                 var full = Printed(form, "selectedRAToolStripMenuItem_Click");
                 Assert.Contains(full, l => l.EndsWith("| Welding | Day | 3 | 0 | " + DateTime.Today.ToString() + " |  | Dan | Bob | Safety"));
                 Assert.Contains("OnlyRiskEvaluations: False", full);
                 Assert.Contains("NotExtended: True", full);
+                // A second edit in the same selection is saved too.
+                Field<TextBox>(form, "PreparedByTextBox").Text = "Eve";
                 var extended = Printed(form, "selectedRAExtendedToolStripMenuItem_Click");
                 Assert.Contains("NotExtended: False", extended);
+                Assert.Contains(extended, l => l.Contains("| Eve | Bob | Safety"));
                 var table = Printed(form, "selectedRAOnlyEiskAssessmentToolStripMenuItem_Click");
                 Assert.Contains("OnlyRiskEvaluations: True", table);
                 var measures = Printed(form, "selectedRAMeasuresOnlyToolStripMenuItem_Click");

@@ -148,13 +148,14 @@ namespace RAM.Tests
                 Assert.Equal(size, Setting(after, "FontSize").Attribute("value").Value);
                 Assert.Equal(split.ToString(), Setting(after, "SplitDistance").Attribute("value").Value);
 
-                // Exit closes the window after the same confirmation. (Mono's Application.Exit
-                // raises FormClosing but not FormClosed, and posts a quit message, taken here so
-                // that the next dialogs open.)
+                // Exit closes the window after the same confirmation, and saves the settings too.
                 form = ShownUnactivated();
+                fontSizes = (ToolStripSplitButton)Field(form, "FontSizeButton");
+                string other = size == "10" ? "12" : "10";
+                Call(form, "FontSizeButton_DropDownItemClicked", fontSizes, new ToolStripItemClickedEventArgs(fontSizes.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == other)));
                 Assert.Equal(new[] { Utils.AppMessage("901") }, Click(form, "ExitButton_Click"));
                 Assert.True(form.IsDisposed);
-                Application.DoEvents();
+                Assert.Equal(other, Setting(XDocument.Load(config), "FontSize").Attribute("value").Value);
             }
             finally
             {
