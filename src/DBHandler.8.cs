@@ -584,6 +584,7 @@ namespace RAM
                         sPendingChanges = Convert.ToString(pendingChangesReader[0]);
                     }
                 };
+                pendingChangesReader.Close();
                 DateTime revDate = Globals.MinDate;
                 if (reader[3] != System.DBNull.Value)
                 {

@@ -24,10 +24,10 @@ namespace RAM.Tests
         /// Plant > Line > Workshop with an assessment of Welding, and the catalogue to fill it from:
         /// hazard Noise with factor Grinder and measure Ear plugs, position Welder, severity 2 and
         /// likelihood 3 rated Moderate. Assessed, the assessment holds them already. The window's tree
-        /// is built again and the assessment selected in it. Without the methodology, the file keeps
-        /// its own.
+        /// is built again and the assessment selected in it, unless select is false. Without the
+        /// methodology, the file keeps its own.
         /// </summary>
-        static void SelectRA(MainForm form, bool assessed = false, bool methodology = true)
+        static void SelectRA(MainForm form, bool assessed = false, bool methodology = true, bool select = true)
         {
             int lm, id, system = DBHandler.getMaxNodeId() + 1;
             DBHandler.insertCompanyNode(system, L, "Plant", system - 1, StructureLevelType.System, out lm);
@@ -59,7 +59,7 @@ namespace RAM.Tests
                 DBHandler.insertRARiskEvaluation(ref e);
             }
             Call(form, "BuildCompanyTree", false);
-            Reselect(form);
+            if (select) Reselect(form);
         }
 
         /// <summary>Selects the assessment in the tree, as a click on it does.</summary>
@@ -176,6 +176,24 @@ namespace RAM.Tests
                 var evaluation = Row<DataGridView>(form, "aEvaluationsDataGrid").Rows[0];
                 Assert.Equal(("Welder", "2", "3", "Moderate"), (evaluation.Cells["PositionName"].Value, evaluation.Cells["Severity"].Value,
                     evaluation.Cells["Likelihood"].Value, evaluation.Cells["Risk"].Value));
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
+        public void WritesGoThroughAfterTheFileIsClosedAndOpenedAgain()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                // Building the tree reads each assessment's pending changes, and leaves no lock on the file.
+                SelectRA(form, select: false);
+                Click(form, "CloseFileButton_Click");
+                Assert.Contains("LoginForm", Click(form, "OpenFileButton_Click", file));
+                Assert.Equal(RecordUpdateStateType.Successful, DBHandler.insertUser(L, "Bob", "12345", "Bob Smith", false, true, out _));
             }
             finally
             {
