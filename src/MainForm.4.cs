@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.IO;
 using System.Windows.Forms;
@@ -612,8 +613,9 @@ namespace RAM
 
                         if (result == true)
                         {
-                            // A fresh file supports every known language.
-                            Globals.AllFileLangs = Globals.AllLangs;
+                            // A fresh file supports every known language. A copy: a language inserted
+                            // later is added to both lists, and would stand twice in a shared one.
+                            Globals.AllFileLangs = new Collection<LanguageType>(Globals.AllLangs.ToList());
                             DBHandler.clearAuditTrail();
                             this.Text = applicationTitle + " (" + openFile.FileName + ")";
                             // update DB

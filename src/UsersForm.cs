@@ -83,7 +83,13 @@ namespace RAM
                         if (dgvR[i].Cells["UserName"].Value != null)
                         {
                             if (DeleteRow(dg, dgvR[i].Index))
+                            {
+                                // Under Mono, removing the row raises RowLeave for it, which must not
+                                // save the user just deleted.
+                                registerChanges = false;
                                 dg.Rows.Remove(dg.Rows[dgvR[i].Index]);
+                                registerChanges = true;
+                            }
                         }
                     }
                 }
@@ -92,6 +98,8 @@ namespace RAM
 
         private void FillGrid()
         {
+            // Cleared first: under Mono, Rows.Clear raises RowLeave for the current row.
+            registerChanges = false;
             UsersDataGrid.Rows.Clear();
             UsersDataGrid.Columns.Clear();
             UsersDataGrid.Refresh();
@@ -134,7 +142,6 @@ namespace RAM
             this.Height = 400;
             this.StartPosition = FormStartPosition.CenterScreen;
 
-            registerChanges = false;
             Collection<RAMTypes.UserType> rows = DBHandler.readUsers(Globals.CurrentLanguage);
             int rowIndex = -1;
             foreach (RAMTypes.UserType row in rows)
@@ -357,7 +364,7 @@ namespace RAM
 
         private void UsersDataGrid_RowLeave(object sender, DataGridViewCellEventArgs e)
         {
-            SaveUser(e.RowIndex);
+            if (registerChanges) SaveUser(e.RowIndex);
         }
 
         private void ResetPasswordButton_Click(object sender, EventArgs e)

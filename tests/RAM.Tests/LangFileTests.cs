@@ -12,7 +12,7 @@ namespace RAM.Tests
     public class LangFileTests
     {
         [Fact]
-        public void ShippedEnglishFileHasEveryMessageTheCodeShowsWithItsPlaceholders()
+        public void ShippedEnglishFileHasEveryLabelAndEveryMessageTheCodeShowsWithItsPlaceholders()
         {
             string resources = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
             string savedDir = Globals.PublicAppDocumentsDir;
@@ -28,6 +28,11 @@ namespace RAM.Tests
                 Assert.True(File.Exists(Path.Combine(resources, "Lang", "Flags", eng.FlagFile)));
                 // UpdateLangsInFiles and InsertLanguageButton_Click expect the first language at line index 10.
                 Assert.StartsWith("ENG=", File.ReadAllLines(Path.Combine(resources, "Lang", "ENG.lng"))[10]);
+
+                // Every label, so that a language inserted from this file can translate each of them.
+                var labels = ((Collection<string>)args[2]).Select(l => l.Split('=')[0].Trim()).ToList();
+                foreach (string id in LabelIds())
+                    Assert.True(labels.Contains(id), "label " + id + " is missing");
 
                 Globals.ApplicationMessages = ((Collection<string>)args[3]).ToDictionary(l => l.Split('=')[0].Trim(), l => l.Split('=')[1].Trim());
                 // MainForm.3 passes "10" / "10a" through a variable, with one argument.
@@ -45,11 +50,30 @@ namespace RAM.Tests
             }
         }
 
+        static readonly string Src = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "src");
+
+        // Every label id in src/*.cs: the ids of Utils.AppLabel calls and of the activation status texts
+        // (either of a choice), those of Utils.SetText, and Rep2 to Rep44, which the reports build in a loop.
+        static IEnumerable<string> LabelIds()
+        {
+            const string choice = @"\s*,\s*(?:[^,""]*\?\s*""([^""]*)""\s*:\s*)?""([^""]*)""";
+            foreach (string code in Directory.GetFiles(Src, "*.cs").Select(File.ReadAllText))
+            {
+                foreach (Match m in Regex.Matches(code, @"(?:AppLabel\(|activationStatusLabelParams = new string\[\] \{)\s*""(?:[^""\\]|\\.)*""" + choice))
+                    foreach (Group g in new[] { m.Groups[1], m.Groups[2] }.Where(g => g.Success))
+                        yield return g.Value;
+                foreach (Match m in Regex.Matches(code, @"Utils\.SetText\(([^;]*)\);"))
+                    foreach (Match id in Regex.Matches(m.Groups[1].Value, @"""([^""]*)""").Cast<Match>().Where(id => id.Length > 2))
+                        yield return id.Groups[1].Value;
+            }
+            for (int n = 2; n <= 44; n++)
+                yield return "Rep" + n;
+        }
+
         // Every Utils.AppMessage("id") in src/*.cs with the argument count of the Format call around it (0 when none).
         static IEnumerable<(string, int)> CallSites()
         {
-            string src = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "src");
-            foreach (string file in Directory.GetFiles(src, "*.cs"))
+            foreach (string file in Directory.GetFiles(Src, "*.cs"))
             {
                 string code = File.ReadAllText(file);
                 foreach (Match m in Regex.Matches(code, @"(Format\()?\s*(RAM\.)?Utils\.AppMessage\("))
