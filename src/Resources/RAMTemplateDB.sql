@@ -240,6 +240,10 @@ CREATE TABLE RiskRating (
 );
 CREATE UNIQUE INDEX RiskRating_Level ON RiskRating (LangCode, LevelId);
 CREATE UNIQUE INDEX RiskRating_Name ON RiskRating (LangCode, RiskLevel);
+-- A new severity or likelihood of the two-parameter methodology gets its results at the first level
+-- read here, so a new file holds one level, which the user may rename or add to. ColorId is BBGGRR.
+INSERT INTO RiskRating (LangCode, LevelId, RiskLevel, ColorId, Description, LastModified, FromRisk, ToRisk)
+    VALUES ('ENG', 1, 'Low', 32768, 'Acceptable risk', 0, 0, 0);
 
 CREATE TABLE RiskRating3 (
     Id            INTEGER PRIMARY KEY AUTOINCREMENT,

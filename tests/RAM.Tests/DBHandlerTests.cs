@@ -74,8 +74,8 @@ namespace RAM.Tests
             DBHandler.insertHazardFactor(1, 1, L, "Grinder", out lm);
             DBHandler.insertHazardMeasure(1, 1, L, "Ear plugs", -1, "Noise act", out lm);
             DBHandler.insertMeasureResponsible(1, L, "Foreman", out lm);
-            DBHandler.insertRiskRating(L, 1, 1, 10, "Moderate", 255, "", out int id, out lm);
-            DBHandler.insertRiskResult(2, 3, -1, 1);
+            DBHandler.insertRiskRating(L, 2, 1, 10, "Moderate", 255, "", out int id, out lm);
+            DBHandler.insertRiskResult(2, 3, -1, 2);
             var ra = InsertRA(1);
             ra.Floors = "Concrete";
             Assert.Equal(Successful, DBHandler.updateRA(ra, out lm));
@@ -183,15 +183,17 @@ namespace RAM.Tests
             Assert.Equal(Successful, DBHandler.updateSeverity(severity, out lm));
             Assert.Equal(Successful, DBHandler.insertLikelihood(4, L, "Likely", "Monthly", out id, out lm));
             Assert.Equal(Successful, DBHandler.insertExposure(2, L, "Rare", "Yearly", out id, out lm));
-            Assert.Equal(Successful, DBHandler.insertRiskRating(L, 1, 1, 12, "High", 255, "Act now", out id, out lm));
-            Assert.Equal(Successful, DBHandler.insertRiskResult(3, 4, -1, 1));
+            Assert.Equal(Successful, DBHandler.insertRiskRating(L, 2, 1, 12, "High", 255, "Act now", out id, out lm));
+            Assert.Equal(Successful, DBHandler.insertRiskResult(3, 4, -1, 2));
 
             Assert.Equal(("Major", "Lost time"), (Assert.Single(DBHandler.readSeverities(L)).Assessment, DBHandler.readSeverities(L)[0].Description));
             Assert.Equal(4, Assert.Single(DBHandler.readLikelihood(L)).Likelihood);
             // Beside the one exposure a new file holds for the two-parameter methodology.
             Assert.Equal(new[] { 1, 2 }, DBHandler.readExposures(L).Select(e => e.Exposure));
             Assert.Equal("Rare", DBHandler.readExposures(L)[1].Assessment);
-            var rating = Assert.Single(DBHandler.readRiskRating(L));
+            // Beside the one level a new file holds for the results of the two-parameter methodology.
+            Assert.Equal(new[] { "Low", "High" }, DBHandler.readRiskRating(L).Select(r => r.Level));
+            var rating = DBHandler.readRiskRating(L)[1];
             Assert.Equal((1, 12, "High", 255), (rating.FromRisk, rating.ToRisk, rating.Level, rating.Color));
             var result = Assert.Single(DBHandler.readRiskResults(L));
             Assert.Equal((3, 4, -1, "High"), (result.Severity, result.Likelihood, result.Exposure, result.Level));
@@ -199,7 +201,8 @@ namespace RAM.Tests
             Assert.Equal(Successful, DBHandler.deleteRiskResult(result));
             Assert.Equal(Successful, DBHandler.deleteRating(rating));
             Assert.Equal(Successful, DBHandler.deleteSeverity(DBHandler.readSeverities(L)[0]));
-            Assert.Empty(DBHandler.readRiskResults(L).Concat<object>(DBHandler.readRiskRating(L)).Concat(DBHandler.readSeverities(L)));
+            Assert.Empty(DBHandler.readRiskResults(L).Concat<object>(DBHandler.readSeverities(L)));
+            Assert.Equal("Low", Assert.Single(DBHandler.readRiskRating(L)).Level);
         }
 
         [Fact]

@@ -43,8 +43,8 @@ namespace RAM.Tests
             {
                 DBHandler.insertSeverity(2, L, "Serious", "", out id, out lm);
                 DBHandler.insertLikelihood(3, L, "Likely", "", out id, out lm);
-                DBHandler.insertRiskRating(L, 1, 1, 10, "Moderate", 255, "", out id, out lm);
-                DBHandler.insertRiskResult(2, 3, -1, 1);
+                DBHandler.insertRiskRating(L, 2, 1, 10, "Moderate", 255, "", out id, out lm);
+                DBHandler.insertRiskResult(2, 3, -1, 2);
             }
             DBHandler.insertRA(new RAType(-1, system + 2, 0, DateTime.Today, Globals.MinDate, "Ann", "Bob", 1, "Safety", 1, 3, L));
             if (assessed)
@@ -92,17 +92,17 @@ namespace RAM.Tests
             var form = WithNewFile(out string file);
             try
             {
-                // Each severity with each likelihood gets a result at the first level; 3 x 2 is
-                // raised to the second in the results grid.
+                // Severities and likelihoods entered before any level of the user's own: each pair
+                // gets a result at the new file's first level (Low); 3 x 2 is raised to a level
+                // added after them in the results grid.
                 var shown = Click(form, "MethodologyButton_Click", answer: f =>
                 {
                     if (!(f is MethodologyForm methodology)) return false;
-                    EnterRow(methodology, "RiskRatingDataGrid", "Level", "Low", "Color", "00FF00", "Description", "Acceptable");
-                    EnterRow(methodology, "RiskRatingDataGrid", "Level", "High", "Color", "0000FF", "Description", "Not acceptable");
                     EnterRow(methodology, "SeverityDataGrid", "Severity", "1", "Assessment", "Minor", "Description", "First aid");
                     EnterRow(methodology, "SeverityDataGrid", "Severity", "3", "Assessment", "Major", "Description", "Lost time");
                     EnterRow(methodology, "LikelihoodDataGrid", "Likelihood", "1", "Assessment", "Rare", "Description", "Yearly");
                     EnterRow(methodology, "LikelihoodDataGrid", "Likelihood", "2", "Assessment", "Likely", "Description", "Monthly");
+                    EnterRow(methodology, "RiskRatingDataGrid", "Level", "High", "Color", "0000FF", "Description", "Not acceptable");
                     var results = Field<DataGridView>(methodology, "CalculatedResultsDataGrid");
                     int row = results.Rows.Cast<DataGridViewRow>().First(r => $"{r.Cells["Severity"].Value}x{r.Cells["Likelihood"].Value}" == "3x2").Index;
                     Call(methodology, "CalculatedResultsDataGrid_CellClick", results, new DataGridViewCellEventArgs(3, row));

@@ -36,7 +36,6 @@ namespace RAM.Tests
                 Assert.Null(typeof(DBHandler).GetField("monTasks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 
                 // The users' privileges and the methodology's risk-rating graph (of the file's ratings) open from their dialogs.
-                DBHandler.insertRiskRating("ENG", 1, 1, 25, "Medium", 0, "", out _, out _);
                 foreach (var (owner, handler, dialog) in new (Form, string, string)[] {
                     (new UsersForm(), "UserPriviledgesButton_Click", "UserPriviledgesForm"),
                     (new MethodologyForm(), "GraphButton_Click", "RiskRatingGraphForm") })

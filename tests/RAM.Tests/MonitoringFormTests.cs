@@ -38,8 +38,8 @@ namespace RAM.Tests
             DBHandler.insertHazardFactor(1, 1, L, "Grinder", out lm);
             DBHandler.insertHazardMeasure(1, 1, L, "Ear plugs", -1, "", out lm);
             DBHandler.insertHazardMeasure(1, 2, L, "Enclosure", -1, "", out lm);
-            DBHandler.insertRiskRating(L, 1, 1, 25, "Medium", 0, "", out int id, out lm);
-            DBHandler.insertRiskResult(2, 3, -1, 1);
+            DBHandler.insertRiskRating(L, 2, 1, 25, "Medium", 0, "", out int id, out lm);
+            DBHandler.insertRiskResult(2, 3, -1, 2);
             foreach (var (section, task, measure, due) in new[] { (4, 1, 1, new DateTime(2020, 1, 1)), (5, 2, 2, DateTime.Today.AddYears(1)) })
             {
                 DBHandler.insertRA(new RAType(-1, section, 0, new DateTime(2019, 1, 1), due, "Ann", "Bob", task, "Cid", 1, 3, L));

@@ -41,8 +41,8 @@ namespace RAM.Tests
             DBHandler.insertHazardFactor(1, 1, "ENG", "Grinder", out lm);
             DBHandler.insertHazardMeasure(1, 1, "ENG", "Ear plugs", 1, "Noise rule 7", out lm);
             DBHandler.insertHazardMeasure(1, 2, "ENG", "Enclosure", 1, "", out lm);
-            DBHandler.insertRiskRating("ENG", 1, 1, 25, "Medium", 0, "", out id, out lm);
-            DBHandler.insertRiskResult(2, 3, -1, 1);
+            DBHandler.insertRiskRating("ENG", 2, 1, 25, "Medium", 0, "", out id, out lm);
+            DBHandler.insertRiskResult(2, 3, -1, 2);
             DBHandler.insertRA(new RAType(-1, system + 2, 0, DateTime.Today, Globals.MinDate, "Ann", "Bob", 1, "Cid", 1, 3, "ENG"));
             int ra = DBHandler.readRAs("ENG", "").Single().Id;
             lm = 0;
