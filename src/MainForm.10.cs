@@ -70,6 +70,7 @@ namespace RAM
                 aEvaluationsDataGrid[index].CellMouseDown += new DataGridViewCellMouseEventHandler(aEvaluationsDataGrid_CellMouseDown);
                 aEvaluationsDataGrid[index].RowHeaderMouseClick += new DataGridViewCellMouseEventHandler(aEvaluationsDataGrid_CellMouseDown);
                 aEvaluationsDataGrid[index].RowLeave += new DataGridViewCellEventHandler(aEvaluationsDataGrid_RowLeave);
+                Utils.LeaveRowOnFocusLoss(aEvaluationsDataGrid[index]);
                 aEvaluationsDataGrid[index].UserDeletingRow += new DataGridViewRowCancelEventHandler(aEvaluationsDataGrid_UserDeletingRow);
             }
             aEvaluationsDataGrid[index].Resize += new EventHandler(aEvaluationsDataGrid_Resize);

@@ -606,8 +606,13 @@ namespace RAM {
 				// new row is not marked changed.
 				if (assessment.Value > -1 || aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].Cells["PositionId"].Value != null) {
 					// As for measures, the position goes to a row of its own, added before the row
-					// for new records.
-					if (aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].IsNewRow) aEvaluationsDataGrid[index].Rows.Add();
+					// for new records, which becomes the current row.
+					if (aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].IsNewRow) {
+						aEvaluationsDataGrid[index].Rows.Add();
+						registerRAChanges = false;
+						aEvaluationsDataGrid[index].CurrentCell = aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].Cells["PositionName"];
+						registerRAChanges = true;
+					}
 					aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].Cells["PositionId"].Value = assessment.Value;
 					aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].Cells["PositionName"].Value = assessment.Key;
 					// RowChanged "True" marks the row so its edits can be picked up later.

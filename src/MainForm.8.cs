@@ -63,6 +63,7 @@ namespace RAM
                 aMeasuresDataGrid[index].CellContentClick += new DataGridViewCellEventHandler(aMeasuresDataGrid_CellContentClick);
                 aMeasuresDataGrid[index].RowEnter += new DataGridViewCellEventHandler(aMeasuresDataGrid_RowEnter);
                 aMeasuresDataGrid[index].RowLeave += new DataGridViewCellEventHandler(aMeasuresDataGrid_RowLeave);
+                Utils.LeaveRowOnFocusLoss(aMeasuresDataGrid[index]);
                 aMeasuresDataGrid[index].CellBeginEdit += new DataGridViewCellCancelEventHandler(aMeasuresDataGrid_CellBeginEdit);
                 aMeasuresDataGrid[index].UserDeletingRow += new DataGridViewRowCancelEventHandler(aMeasuresDataGrid_UserDeletingRow);
             }

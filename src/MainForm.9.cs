@@ -295,8 +295,13 @@ namespace RAM
 				if (aMeasuresDataGrid[currentHazardRow].Rows[currentMeasureRow[currentHazardRow]].IsNewRow)
 				{
 					// The row for new records keeps no values set on it, so the choice goes to a
-					// row of its own, added just before it.
+					// row of its own, added just before it. That row becomes the current row, as
+					// the row being edited is, so that leaving it saves it; the move registers no
+					// change.
 					aMeasuresDataGrid[currentHazardRow].Rows.Add();
+					registerRAChanges = false;
+					aMeasuresDataGrid[currentHazardRow].CurrentCell = aMeasuresDataGrid[currentHazardRow].Rows[currentMeasureRow[currentHazardRow]].Cells["MeasureName"];
+					registerRAChanges = true;
 					if (Globals.RAMeasureVisibleColumns.IndexOf("Implemented") > -1) aMeasuresDataGrid[currentHazardRow].Rows[currentMeasureRow[currentHazardRow]].Cells["Implemented"].Value = true;
 					else aMeasuresDataGrid[currentHazardRow].Rows[currentMeasureRow[currentHazardRow]].Cells["Implemented"].Value = false;
 				}

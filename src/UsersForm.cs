@@ -13,6 +13,7 @@ namespace RAM
         public UsersForm()
         {
             InitializeComponent();
+            Utils.LeaveRowOnFocusLoss(UsersDataGrid);
         }
 
         private bool DeleteRow(DataGridView dg, int curRow)

@@ -167,6 +167,34 @@ namespace RAM
         }
 
         /// <summary>
+        /// On .NET a grid that loses the focus raises RowLeave for its current row, and the grids
+        /// that save a row on RowLeave rely on it. Mono's grid raises only Leave; this raises
+        /// RowLeave from it under Mono. Nothing changes on .NET.
+        /// </summary>
+        /// <param name="grids">The grids that save their rows on RowLeave.</param>
+        public static void LeaveRowOnFocusLoss(params DataGridView[] grids)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                return;
+            }
+            MethodInfo onRowLeave = typeof(DataGridView).GetMethod("OnRowLeave", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (DataGridView grid in grids)
+            {
+                grid.Leave += (sender, e) =>
+                {
+                    // A list the program shows over a cell, beside the grid, stands in for the
+                    // grid's editing control, which takes the focus without leaving the row.
+                    bool cellEditorShown = grid.Parent.Controls.Cast<Control>().Any(c => c != grid && c.Visible && c.CanSelect && c.Bounds.IntersectsWith(grid.Bounds));
+                    if (grid.CurrentCell != null && !cellEditorShown)
+                    {
+                        onRowLeave.Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, grid.CurrentCell.RowIndex) });
+                    }
+                };
+            }
+        }
+
+        /// <summary>
         /// Place control under the relative one.
         /// </summary>
         /// <param name="control">The control to be moved.</param>

@@ -184,6 +184,42 @@ namespace RAM.Tests
         }
 
         [Fact]
+        public void RowsEditedInThePanelAreStoredWhenTheGridLosesTheFocus()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                DBHandler.insertLikelihood(1, L, "Rare", "", out _, out _);
+                SelectRA(form, assessed: true, select: false);
+                DBHandler.insertHazardMeasure(1, 2, L, "Enclosure", -1, "", out _);
+                Reselect(form);
+                Field<TabControl>(form, "RATabControl").SelectTab(3);
+                int ra = DBHandler.readRAs(L, "").Single().Id;
+                var tree = Field<TreeView>(form, "CompanyTree");
+
+                // A measure picked in the row for new records, then the tree focused, as a click
+                // on a node does.
+                Call(form, "aMeasuresDataGrid_CellClick", Row<DataGridView>(form, "aMeasuresDataGrid"), new DataGridViewCellEventArgs(0, 1));
+                Row<ComboBox>(form, "aMeasuresComboBox").SelectedIndex = 0;
+                tree.Focus();
+                Assert.Equal(new[] { "Ear plugs", "Enclosure" }, DBHandler.readRAHazardMeasures(ra, 1, L).Select(m => m.MeasureName));
+
+                // The likelihood cell clicked and 3 changed to 1 in its list, which hands the value
+                // and the focus back to the grid; then the tree focused.
+                var evaluations = Row<DataGridView>(form, "aEvaluationsDataGrid");
+                evaluations.CurrentCell = evaluations["Likelihood", 0];
+                Pick(form, "aEvaluationsDataGrid", 2, "aLikelihoodComboBox");
+                Assert.True(evaluations.Focused);
+                tree.Focus();
+                Assert.Equal(1, DBHandler.readRARiskEvaluations(ra, 1, L).Single().Likelihood);
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
         public void WritesGoThroughAfterTheFileIsClosedAndOpenedAgain()
         {
             var form = WithNewFile(out string file);
