@@ -153,8 +153,10 @@ namespace RAM
                 UsersDataGrid.Rows[rowIndex].Cells["Name"].Value = row.Name;
                 UsersDataGrid.Rows[rowIndex].Cells["UserName"].Value = row.UserName;
                 UsersDataGrid.Rows[rowIndex].Cells["Password"].Value = row.Password;
-                UsersDataGrid.Rows[rowIndex].Cells["IsAdmin"].Value = row.IsAdmin.ToString();
-                UsersDataGrid.Rows[rowIndex].Cells["IsActive"].Value = row.IsActive.ToString();
+                // Bools, not their text: Mono's check box cell shows only a bool as checked
+                // (.NET also matches TrueValue). SaveUser reads either through Convert.ToBoolean.
+                UsersDataGrid.Rows[rowIndex].Cells["IsAdmin"].Value = row.IsAdmin;
+                UsersDataGrid.Rows[rowIndex].Cells["IsActive"].Value = row.IsActive;
                 UsersDataGrid.Rows[rowIndex].Cells["LastModified"].Value = row.LastModified.ToString();
 
                 UsersDataGrid.Rows[rowIndex].Cells["UserName"].ReadOnly = true;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -87,6 +88,25 @@ namespace RAM.Tests
             Assert.Equal(Utils.AppMessage("72d"), boxes[boxes.Count - 1]);
             Assert.Equal(DialogResult.OK, Show(new PasswordForm(true), boxes, f => Ok(f, "PasswordOKButton", ("OldPasswordText", "new1"), ("NewPasswordText", "new2"), ("ConfirmPasswordText", "new2"))));
             Assert.NotNull(DBHandler.getUser("Admin", "new2", "ENG"));
+        }
+
+        [Fact]
+        public void UsersShowsWhoIsAdministratorAndOneClickOnActiveStoresTheUserInactive()
+        {
+            TestFile.Create();
+            DBHandler.insertUser("ENG", "jroe", "12345", "Jane Roe", true, true, out _);
+            Show(new UsersForm(), new List<string>(), f =>
+            {
+                var grid = Field<DataGridView>(f, "UsersDataGrid");
+                DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => "jroe".Equals(r.Cells["UserName"].Value));
+                Assert.Equal(new object[] { true, true }, new[] { row.Cells["IsAdmin"].FormattedValue, row.Cells["IsActive"].FormattedValue });
+                grid.Focus();
+                grid.CurrentCell = row.Cells["IsActive"];
+                Call(row.Cells["IsActive"], "OnContentClick", new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, row.Index));
+                f.Close();
+            });
+            RAMTypes.UserType user = DBHandler.readUsers("ENG").First(u => u.UserName == "jroe");
+            Assert.Equal((true, false), (user.IsAdmin, user.IsActive));
         }
 
         [Fact]
