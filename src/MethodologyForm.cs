@@ -995,8 +995,10 @@ namespace RAM
                             {
                                 MessageBox.Show(String.Format(Utils.AppMessage(msgCode), val), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 // Restoring the value raises CellValueChanged again, so the check
-                                // runs once more on the restored text.
-                                dg[columnIndex, rowIndex].Value = origCellValue;
+                                // runs once more on the restored text. An empty original is put
+                                // back as an empty cell, which the RowEnter handlers leave open
+                                // for another key.
+                                dg[columnIndex, rowIndex].Value = origCellValue == "" ? null : origCellValue;
                                 return;
                             }
                         }

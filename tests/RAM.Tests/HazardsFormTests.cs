@@ -81,15 +81,6 @@ namespace RAM.Tests
             Assert.Empty(DBHandler.readAllHazardMeasures(hazardId));
         }
 
-        /// <summary>Edits the current cell as the keyboard and mouse do: BeginEdit, the editing control's value, EndEdit.</summary>
-        static void Edit(DataGridView grid, int row, string column, Action<Control> enter)
-        {
-            grid.CurrentCell = grid[column, row];
-            Assert.True(grid.BeginEdit(true));
-            enter(grid.EditingControl);
-            Assert.True(grid.EndEdit());
-        }
-
         [Fact]
         public void EntriesTypedIntoTheNewRowsAndACategoryPickedInItsCellAreStored()
         {

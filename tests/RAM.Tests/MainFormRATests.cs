@@ -132,6 +132,38 @@ namespace RAM.Tests
         }
 
         [Fact]
+        public void ADuplicateLikelihoodTypedIntoTheNewRowIsRefusedAndTheSameRowTakesAnother()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                var shown = Click(form, "MethodologyButton_Click", answer: f =>
+                {
+                    if (!(f is MethodologyForm methodology)) return false;
+                    EnterRow(methodology, "LikelihoodDataGrid", "Likelihood", "1", "Assessment", "Rare", "Description", "Yearly");
+                    var dg = Field<DataGridView>(methodology, "LikelihoodDataGrid");
+                    int row = dg.NewRowIndex;
+                    Edit(dg, row, "Likelihood", c => c.Text = "1");
+                    Assert.Null(dg["Likelihood", row].Value);
+                    // A click on the first row and back on the refused row's key, which takes another.
+                    dg.CurrentCell = dg["Likelihood", 0];
+                    Edit(dg, row, "Likelihood", c => c.Text = "2");
+                    Edit(dg, row, "Assessment", c => c.Text = "Likely");
+                    Edit(dg, row, "Description", c => c.Text = "Monthly");
+                    dg.CurrentCell = dg["Likelihood", 0];
+                    methodology.Close();
+                    return true;
+                });
+                Assert.Equal(new[] { "MethodologyForm", string.Format(Utils.AppMessage("63"), 1) }, shown.Take(2));
+                Assert.Equal(new[] { "1 Rare", "2 Likely" }, DBHandler.readLikelihood(L).Select(l => $"{l.Likelihood} {l.Assessment}").OrderBy(l => l));
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
         public void TheTabsAndAHazardWithItsFactorMeasureAndEvaluationAreSavedAndReadBack()
         {
             var form = WithNewFile(out string file);

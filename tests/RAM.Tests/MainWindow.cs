@@ -63,6 +63,15 @@ namespace RAM.Tests
             return seen;
         }
 
+        /// <summary>Edits a cell as the keyboard and mouse do: it becomes current, BeginEdit, the editing control's value, EndEdit.</summary>
+        public static void Edit(DataGridView grid, int row, string column, Action<Control> enter)
+        {
+            grid.CurrentCell = grid[column, row];
+            Assert.True(grid.BeginEdit(true));
+            enter(grid.EditingControl);
+            Assert.True(grid.EndEdit());
+        }
+
         /// <summary>Runs one of the window's handlers with <see cref="ClosingDialogs"/>.</summary>
         public static List<string> Click(MainForm main, string handler, string fileName = null, Func<Form, bool> answer = null) =>
             ClosingDialogs(main, () => Call(main, handler, main, EventArgs.Empty), fileName, answer);
