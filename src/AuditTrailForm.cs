@@ -107,6 +107,7 @@ namespace RAM
 
         private void RecordsDisplayedTextBox_TextChanged(object sender, EventArgs e)
         {
+            if (!registerChanges) return;
             int n= Globals.LogRecordsDisplayed;
             // Empty or non-numeric text restores the current count, for example "5a" becomes "50".
             // That assignment raises TextChanged again with valid text. Any integer, including
