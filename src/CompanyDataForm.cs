@@ -207,10 +207,10 @@ namespace RAM
 
         private void CompanyDataForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // While either field is empty in edit mode, closing is always refused, whatever button
-            // is pressed. In creation mode, answering Yes lets the dialog close with compData left
-            // null.
-            if (CompanyDataTitleText.Text.Length == 0 || CompanyDataBrandNameText.Text.Length == 0)
+            // While either field is empty in edit mode with a database connected, closing is always
+            // refused, whatever button is pressed. In creation mode, answering Yes lets the dialog
+            // close with compData left null.
+            if ((CompanyDataTitleText.Text.Length == 0 || CompanyDataBrandNameText.Text.Length == 0) && (beforeDBCreation || DBHandler.isConnectedToDB()))
             {
                 if (!beforeDBCreation)
                 {
