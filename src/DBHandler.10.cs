@@ -393,6 +393,7 @@ namespace RAM
                             " FROM RARiskEvaluations INNER JOIN RiskResults " +
                             " ON RARiskEvaluations.Severity = RiskResults.Severity AND " +
                             " RARiskEvaluations.Likelihood = RiskResults.Likelihood " +
+                            (Globals.MethodologyParameters == 2 ? "" : " AND RARiskEvaluations.Exposure = RiskResults.Exposure ") +
                             " WHERE RAId = RAs.Id)";
             String whereStatement = "";
             // These filters start with AND because the base statement already carries a WHERE
