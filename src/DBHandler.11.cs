@@ -120,9 +120,9 @@ namespace RAM
         measure = monMeasures.ContainsKey(key) ? monMeasures[key] : "";
 
         category = "";
-        // categoryId is not reset per row, so a row with no category passes on the previous row's
-        // id (or -1 for the first row) while its name stays empty. The same holds for
-        // responsibleId below.
+        categoryId = -1;
+        // categoryId is reset per row, so a row with no category gets -1 while its name stays
+        // empty. The same holds for responsibleId below.
         if (dr["CategoryId"] != DBNull.Value && dr["CategoryId"].ToString() != "")
         {
           try
@@ -137,6 +137,7 @@ namespace RAM
         }
 
         responsible = "";
+        responsibleId = -1;
         if (dr["ResponsibleId"] != DBNull.Value && dr["ResponsibleId"].ToString() != "")
         {
           try
