@@ -141,7 +141,7 @@ namespace RAM
                             ", MeasureResponsibles.LastModified, -1 AS DisplayOrder" +
                             "   FROM MeasureResponsibles" +
                             "  WHERE ResponsibleId = " + measureResponsibleId.ToString() +
-                            "   AND LangCode = @lang " +
+                            "   AND LangCode = @lang " + (extraWhere != "" ? " AND " + extraWhere + " " : "") +
                             "UNION " +
                            "SELECT MeasureResponsibles.ResponsibleId, MeasureResponsibles.LangCode, MeasureResponsibles.Name" +
                                 ", MeasureResponsibles.LastModified, DisplayOrder" +
