@@ -327,7 +327,8 @@ namespace RAM
                 if (conn.State != ConnectionState.Open)
                     conn.Open();
 
-                if (transaction == null || transaction.Connection == null)
+                bool ownTransaction = transaction == null || transaction.Connection == null;
+                if (ownTransaction)
                     transaction = conn.BeginTransaction(IsolationLevel.ReadCommitted);
 
                 StructureNodeType rootNode = getCompanyNodeByNodeId(sourceNodeId, lang);
@@ -432,7 +433,7 @@ namespace RAM
 
                 insertAuditTrail("Copy structure from " + sourceNode.Name.Replace("\"", "\"\"") + " to " + destNode.Name.Replace("\"", "\"\""));
 
-                if (!collectiveTransactionOpen && transaction != null && transaction.Connection != null)
+                if (ownTransaction && !collectiveTransactionOpen && transaction != null && transaction.Connection != null)
                     commitTransaction();
 
                     return true;
@@ -589,7 +590,10 @@ namespace RAM
                 if (!collectiveTransactionOpen && startTransaction && transaction != null && transaction.Connection != null)
                     rollbackTransaction();
 
-                return RecordUpdateStateType.Successful;
+                // A code the file already holds counts as inserted: CreateDB inserts the language
+                // that updateCompanyData has just added, and a file can hold a language that this
+                // machine's language files lack.
+                return ex.Message.Contains("duplicate values") ? RecordUpdateStateType.Successful : RecordUpdateStateType.Unsuccessful;
                 }
             }
 
