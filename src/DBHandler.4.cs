@@ -108,11 +108,12 @@ namespace RAM
                 // The first branch yields the exact-language row with DisplayOrder -1, so ORDER BY
                 // puts it ahead of every fallback row from the second branch. The -1 also keeps
                 // UNION from merging it with that row's joined copy.
+                String extraAnd = extraWhere != "" ? " AND " + extraWhere + " " : "";
                 String sql = "SELECT MeasureCategories.CategoryId, MeasureCategories.LangCode, MeasureCategories.Name" +
                       ", MeasureCategories.LastModified, -1 AS DisplayOrder" +
                   "   FROM MeasureCategories" +
                   "  WHERE CategoryId = " + measureCategoryId.ToString() +
-                  "   AND LangCode = @lang " +
+                  "   AND LangCode = @lang " + extraAnd +
                   "UNION " +
                  "SELECT MeasureCategories.CategoryId, MeasureCategories.LangCode, MeasureCategories.Name" +
                       ", MeasureCategories.LastModified, DisplayOrder" +
