@@ -191,7 +191,7 @@ namespace RAM
 				if ((prevSeverity != severity) ||
 					(prevLikelihood != likelihood))
 				{
-					if (reader[2] != DBNull.Value)
+					if (reader[2] != DBNull.Value && !results.ContainsKey(reader[0].ToString() + "|" + reader[1].ToString()))
 					{
 						// The key is "severity|likelihood" and the value is "level|||color". For
 						// example, severity 3, likelihood 4, level "High" and color 2 give "3|4"
@@ -342,6 +342,7 @@ namespace RAM
 				}
 
 				string sqlStr;
+				int inserted = 0;
 
 				// All existing results are removed before the matrix is rebuilt from the current
 				// severity, likelihood and exposure values in the given language.
@@ -379,7 +380,10 @@ namespace RAM
 						sqlStr = "INSERT INTO RiskResults (Severity, Likelihood, Exposure, LevelId, LastModified) VALUES (" +
 								 sev.ToString() + ", " +
 								 lik.ToString() + ", " +
-								 expos.ToString() + ")";
+								 expos.ToString() + ", " +
+								 levelId.ToString() + ", " +
+								 EpochNow().ToString() + ")";
+						inserted += sqlCommand(sqlStr, conn).ExecuteNonQuery();
 					}
 
 					reader.Close();
@@ -409,12 +413,15 @@ namespace RAM
 						int levelId = fromTo.FirstOrDefault(l => l.From <= all && l.To >= all).LevelId;
 						sqlStr = "INSERT INTO RiskResults (Severity, Likelihood, LevelId, LastModified) VALUES (" +
 								 sev.ToString() + ", " +
-								 lik.ToString() + ")";
+								 lik.ToString() + ", " +
+								 levelId.ToString() + ", " +
+								 EpochNow().ToString() + ")";
+						inserted += sqlCommand(sqlStr, conn).ExecuteNonQuery();
 					}
 
 					reader.Close();
 				}
-				if (sqlCommand(sqlStr, conn).ExecuteNonQuery() > 0)
+				if (inserted > 0)
 				{
 					insertAuditTrail("Recalculate Risk Results");
 					return true;
