@@ -669,8 +669,9 @@ namespace RAM
           return RecordUpdateStateType.UpdatedByOtherUser;
 
         // The caller's copy takes the new timestamp, so a following update or delete passes the
-        // concurrency check. FactorId on the object is left at its old value.
+        // concurrency check. FactorId on the object takes the new value.
         hazardFactor.LastModified = lastModified;
+        hazardFactor.FactorId = newFactor;
 
         // Audit trail
         RAType rr = getRA(hazardFactor.RAId, "ENG");
