@@ -604,9 +604,13 @@ namespace RAM
                 }
                 // For an existing row the UPDATE matches only while LastModified still equals the
                 // stamp the caller read. Zero affected rows therefore means another session saved
-                // the row in between. The audit entry and the commit are then skipped, and the
-                // caller is told the record was updated by another user.
-                if (cmd.ExecuteNonQuery() == 0) return RecordUpdateStateType.UpdatedByOtherUser;
+                // the row in between. The audit entry is then skipped, a transaction begun here is
+                // rolled back, and the caller is told the record was updated by another user.
+                if (cmd.ExecuteNonQuery() == 0)
+                {
+                    if (!collectiveTransactionOpen && startTransaction && transaction != null && transaction.Connection != null) rollbackTransaction();
+                    return RecordUpdateStateType.UpdatedByOtherUser;
+                }
                 //----------------------------------------------------------------------
                 insertAuditTrail("Insert/Update Company Data");
                 if (!collectiveTransactionOpen && startTransaction && transaction != null && transaction.Connection != null) commitTransaction();
