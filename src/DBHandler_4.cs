@@ -166,7 +166,7 @@ namespace RAM
                 {
                     command = sqlCommand("INSERT INTO RAHazardMeasureLangs (RAId, LangCode, HazardId, MeasureId, LinkedFileName, Comments, LastModified" +
                                             (Globals.productCustomization == ProductCustomizationType.Custom2 ? ", Deadline" : "") + ") " +
-                                        "VALUES (" + hazardMeasure.RAId.ToString() + ", \"" + hazardMeasure.LangCode.Replace("\"", "\"\"") + "\", " + hazardMeasure.HazardId.ToString() + ", " + hazardMeasure.MeasureId.ToString() + "," +
+                                        "VALUES (" + hazardMeasure.RAId.ToString() + ", \"" + hazardMeasure.LangCode.Replace("\"", "\"\"") + "\", " + hazardMeasure.HazardId.ToString() + ", " + newMeasure.ToString() + "," +
                                         "        \"" + hazardMeasure.LinkedFileName.Replace("\"", "\"\"") + "\", \"" + hazardMeasure.Comments.Replace("\"", "\"\"") + "\", " + edit.ToString() +
                                             (Globals.productCustomization == ProductCustomizationType.Custom2 ? ", \"" + hazardMeasure.Deadline.Replace("\"", "\"\"") + "\"" : "") + ")", conn);
                     if (command.ExecuteNonQuery() == 0)
