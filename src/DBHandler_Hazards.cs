@@ -68,10 +68,14 @@ namespace RAM
                                                          conn);
                 deleteCommand.Parameters.AddWithValue("@LangCode", hazard.LangCode);
                 // Zero rows means the record was changed or already deleted by someone else.
-                // Returning here leaves the open transaction, including any factor and measure
-                // deletes above, uncommitted for the caller to resolve.
+                // The open transaction, including any factor and measure deletes above, is
+                // rolled back before returning.
                 if (deleteCommand.ExecuteNonQuery() == 0)
                 {
+                    if (transaction != null && transaction.Connection != null)
+                    {
+                        rollbackTransaction();
+                    }
                     return RecordUpdateStateType.UpdatedByOtherUser;
                 }
                 // Doubled quotes keep the hazard name intact inside the audit text, which is
