@@ -375,7 +375,7 @@ namespace RAM
                     // Row 1 pairs with flagFiles[0].
                     int row = 1; // skip [LANGUAGES]
 
-                    while (row < LabelsDataGrid.RowCount && LabelsDataGrid.Rows[row].Cells["EnglishLabel"].Value.ToString() != "[LABELS]")
+                    while (row < LabelsDataGrid.RowCount && Convert.ToString(LabelsDataGrid.Rows[row].Cells["EnglishLabel"].Value) != "[LABELS]")
                     {
                         sw.WriteLine(LabelsDataGrid.Rows[row].Cells["Id"].Value.ToString() + "=" + LabelsDataGrid.Rows[row].Cells["OtherLangLabel"].Value.ToString() + "," + flagFiles[row - 1]);
                         row++;
@@ -548,7 +548,6 @@ namespace RAM
             
             // update values of the grid
             KeyValuePair<string, string> cbSelected = (KeyValuePair<string, string>)LanguageSelectionComboBox.Items[LanguageSelectionComboBox.SelectedIndex];
-            currLang = cbSelected.Value;
             
             // The flag image loads first; if it or any later step throws, the exception is
             // swallowed and the grid keeps showing the previous language.
@@ -576,6 +575,9 @@ namespace RAM
 
                 bool error = ReadLangFile(cbSelected.Value, out OTHLangs, out OTHApplicationLabels, out OTHApplicationMessages);
 
+                FillGrid();
+                currLang = cbSelected.Value;
+
                 // currLang already names the new language, so this save writes a file under its
                 // code.
                 if (error)
@@ -584,7 +586,6 @@ namespace RAM
                     SaveLangFile();
                 }
 
-                FillGrid();
                 SetFont();
             }
             catch (Exception) {} // just in case the flag file does not exist we do not want to stop
@@ -637,10 +638,11 @@ namespace RAM
                 ReadLangFile("ENG", out ENGLangs, out ENGApplicationLabels, out ENGApplicationMessages);
 
                 Dictionary<string, string> languages = new Dictionary<string, string>();
-                // Unlike FillLanguagesComboBox, this list is not filtered by display language.
+                // As in FillLanguagesComboBox, only languages named in the current UI language are listed.
                 foreach (RAMTypes.LanguageType l in Globals.AllLangs)
                 {
-                    languages.Add(l.Name, l.Code);
+                    if (l.DisplayLang == Globals.CurrentLanguage && !languages.ContainsKey(l.Name))
+                        languages.Add(l.Name, l.Code);
                 }
                 LanguageSelectionComboBox.DataSource = new BindingSource(languages, null);
                 LanguageSelectionComboBox.DisplayMember = "Key";
@@ -673,8 +675,9 @@ namespace RAM
 
                 if (success)
                 {
+                    SaveLangFile();
                     // Order is AllLangs.Count + 1, 1-based like the order ReadLangFile assigns.
-                    RAMTypes.LanguageType lang = new RAMTypes.LanguageType(code, currLang, name, Globals.AllLangs.Count + 1, true, flagFile, 0);
+                    RAMTypes.LanguageType lang = new RAMTypes.LanguageType(code, Globals.CurrentLanguage, name, Globals.AllLangs.Count + 1, true, flagFile, 0);
 
                     Globals.AllLangs.Add(lang);
                     if (DBHandler.isConnectedToDB())
@@ -683,6 +686,8 @@ namespace RAM
                     }
                     flagFiles.Add(flagFile);
                     cbFlagFiles.Add(flagFile);
+                    prevLangOrder.Add(prevLangOrder.Count);
+                    langVisible.Add(true);
 
                     // Overwrites an existing file with the same code.
                     File.Copy(labelFile, Path.Combine(Globals.PublicAppDocumentsDir, "Lang", code + ".lng"), true);
@@ -721,6 +726,7 @@ namespace RAM
                     ReadLangFile("ENG", out ENGLangs, out ENGApplicationLabels, out ENGApplicationMessages);
                     ReadLangFile(code, out OTHLangs, out OTHApplicationLabels, out OTHApplicationMessages);
                     FillGrid();
+                    currLang = code;
 
                     Dictionary<string, string> languages = new Dictionary<string, string>();
                     foreach (RAMTypes.LanguageType lng in Globals.AllLangs)

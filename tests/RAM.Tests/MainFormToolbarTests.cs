@@ -73,6 +73,63 @@ namespace RAM.Tests
         }
 
         [Fact]
+        public void ALanguageInsertedAfterAnEditIsListedAndHidden()
+        {
+            var form = WithNewFile(out string file);
+            string savedDir = Globals.PublicAppDocumentsDir, dir = Path.Combine(Path.GetTempPath(), "RAM.Tests.Lang." + Guid.NewGuid().ToString("N"));
+            var savedLangs = Globals.AllLangs;
+            string eng = Path.Combine(dir, "Lang", "ENG.lng");
+            Directory.CreateDirectory(Path.GetDirectoryName(eng));
+            File.Copy(Path.Combine(savedDir, "Lang", "ENG.lng"), eng);
+            try
+            {
+                Globals.PublicAppDocumentsDir = dir;
+                Globals.AllLangs = new System.Collections.ObjectModel.Collection<LanguageType>(savedLangs.ToList());
+                // The insert dialog, filled in and confirmed once it is up. Both dialogs are
+                // disposed here, as Mono's finalizer fails on an owned dialog left undisposed.
+                Form languages = null, insertDialog = null;
+                var insert = new Timer { Interval = 100 };
+                insert.Tick += (s, e) =>
+                {
+                    var d = Application.OpenForms.OfType<LanguageInsertForm>().FirstOrDefault(x => x.Visible);
+                    if (d == null) return;
+                    insert.Stop();
+                    insertDialog = d;
+                    Field<TextBox>(d, "LanguageInsertAbbreviationText").Text = "DEU";
+                    Field<TextBox>(d, "LanguageInsertNameText").Text = "Deutsch";
+                    Field<TextBox>(d, "LanguageInsertFlagFileText").Text = "ENG.png";
+                    Field<TextBox>(d, "LanguageInsertLabelsText").Text = eng;
+                    Field<Button>(d, "LanguageInsertOKButton").PerformClick();
+                };
+                Click(form, "ApplicationLabelsButton_Click", null, f =>
+                {
+                    if (!(f is LanguagesForm)) return false;
+                    Edit(Field<DataGridView>(f, "LabelsDataGrid"), 3, "OtherLangLabel", c => c.Text = "Open file");
+                    insert.Start();
+                    Call(f, "InsertLanguageButton_Click", null, EventArgs.Empty);
+                    insert.Dispose();
+                    Assert.Equal("DEU", Field<ComboBox>(f, "LanguageSelectionComboBox").SelectedValue);
+                    Call(f, "HideLanguageButton_Click", null, EventArgs.Empty);
+                    f.Close();
+                    languages = f;
+                    return true;
+                });
+                insertDialog.Dispose();
+                languages.Dispose();
+                // The edit made before the insert is kept, and the new language is hidden.
+                Assert.Contains("1=Open file", File.ReadAllLines(eng));
+                Assert.False(DBHandler.readLanguages().Single(l => l.Code == "DEU" && l.DisplayLang == "DEU").Visible);
+            }
+            finally
+            {
+                Globals.PublicAppDocumentsDir = savedDir;
+                Globals.AllLangs = savedLangs;
+                Dispose(form, file);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void SelectingALanguageReloadsItAndAFontSizeResizesTheWindow()
         {
             var form = WithNewFile(out string file);
