@@ -226,7 +226,9 @@ namespace RAM
                 // into that slot is not skipped.
                 if (!(AssessmentBackPanel.Controls[i] is Label) && !(AssessmentBackPanel.Controls[i] is Button))
                 {
+                    Control oldControl = AssessmentBackPanel.Controls[i];
                     AssessmentBackPanel.Controls.RemoveAt(i);
+                    oldControl.Dispose();
                     i--;
                 }
             }
