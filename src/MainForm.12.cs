@@ -326,8 +326,7 @@ namespace RAM
                                 SendKeyDown(e.KeyCode);
                             }
                         }
-                        else
-                            SendKeyDown(e.KeyCode);
+                        // Other columns take the key as it is.
                         return;
                     }
                 }
