@@ -148,8 +148,9 @@ namespace RAM
                                 list4[index].Clear();
                             }
                         }
-                        // Measures for each record are added to the current group's lists, which
+                        // Measures are added once per group to the current group's lists, which
                         // are written and cleared when the group changes.
+                        if (positionId != evaluationPositionType.PositionId || hazardId != evaluationPositionType.HazardId)
                         foreach (RAHazardMeasureType hazardMeasure in DBHandler.readRAHazardMeasures(currentRAId, evaluationPositionType.HazardId, Globals.CurrentLanguage, ""))
                         {
                             // Categories 1 to 4 go to slots 0 to 3, which become columns D to G.
