@@ -405,7 +405,7 @@ namespace RAM
             // over that tab's measures panel.
             int tabIndex = Convert.ToInt32(dataGrid.Tag);
 
-            if (dataGrid.Columns[e.ColumnIndex].Name == "Comments")
+            if (e.ColumnIndex > -1 && e.RowIndex > -1 && dataGrid.Columns[e.ColumnIndex].Name == "Comments")
             {
                 // The cell is marked dirty before the dialog opens only when it is editable, so
                 // read-only grids never register a change.
