@@ -557,6 +557,8 @@ namespace RAM
                 ToggleShowTreeButton.Visible = false;
 
                 bool result = false;
+                var prevUserName = Globals.CurrentUserName;
+                var prevUserIsAdmin = Globals.CurrentUserIsAdmin;
                 RAMTypes.CompanyDataType cDataType = new RAMTypes.CompanyDataType { };
                 try
                 {
@@ -590,6 +592,12 @@ namespace RAM
                         {
                             result = false;
                         }
+                    }
+
+                    if (result == false)
+                    {
+                        Globals.CurrentUserName = prevUserName;
+                        Globals.CurrentUserIsAdmin = prevUserIsAdmin;
                     }
 
                     if (result == true)

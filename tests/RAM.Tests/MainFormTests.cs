@@ -62,10 +62,28 @@ namespace RAM.Tests
                 Assert.True(DBHandler.isConnectedToDB());
                 Assert.Equal(Path.GetFileNameWithoutExtension(file), tree.Nodes[0].Text);
                 Assert.Equal("Administrator", user.Text);
+
+                // A user who is no administrator and cancels New (the company's title cleared)
+                // keeps his own rights. The dialog is disposed here, as Mono's finalizer fails on
+                // an owned dialog left undisposed.
+                Globals.CurrentUserName = "ann";
+                Globals.CurrentUserIsAdmin = false;
+                Form cancelled = null;
+                Click(form, "NewFileButton_Click", file + ".mfra", f =>
+                {
+                    if (!(f is CompanyDataForm)) return false;
+                    Field<TextBox>(f, "CompanyDataTitleText").Text = "";
+                    f.Close();
+                    cancelled = f;
+                    return true;
+                });
+                cancelled.Dispose();
+                Assert.Equal(("ann", false), (Globals.CurrentUserName, Globals.CurrentUserIsAdmin));
             }
             finally
             {
                 Dispose(form, file);
+                File.Delete(file + ".mfra");
             }
         }
     }
