@@ -403,7 +403,9 @@ namespace RAM
                             // user refuses, the previous hazard is selected again.
                             if (!deleteRAHazard(gridIndex))
                             {
+                                hazardsComboAct = false;
                                 comboBox.SelectedValue = aRAHazards[gridIndex].HazardId;
+                                hazardsComboAct = true;
                             }
                         }
                     }
