@@ -489,7 +489,7 @@ namespace RAM
         {
             DataGridView dg = (DataGridView)sender;
             int index = Convert.ToInt32(dg.Tag);
-            if (Convert.ToInt32(aHazardComboBox[index].SelectedValue) >= 0 && e.RowIndex >= 0)
+            if (Convert.ToInt32(aHazardComboBox[index].SelectedValue) >= 0 && e.RowIndex >= 0 && e.ColumnIndex >= 0)
             {
                 if (dg.Columns[e.ColumnIndex].Name == "MeasureName")
                 {
