@@ -45,6 +45,12 @@ namespace RAM
 					if (Globals.productCustomization == RAMTypes.ProductCustomizationType.Custom2 && aMeasuresDataGrid[currentHazardRow].Rows[rowIndex].Cells["Deadline"].Value != null) deadline = aMeasuresDataGrid[currentHazardRow].Rows[rowIndex].Cells["Deadline"].Value.ToString();
 					if (aMeasuresDataGrid[currentHazardRow].Rows[rowIndex].Cells["LastModified"].Value != null) lastModified = Convert.ToInt32(aMeasuresDataGrid[currentHazardRow].Rows[rowIndex].Cells["LastModified"].Value);
 				}
+				else
+				{
+					// A cleared measure is deleted by its stored id and stamp.
+					if (aMeasuresDataGrid[currentHazardRow].Rows[rowIndex].Cells["MeasureId"].Tag != null) measureId = Convert.ToInt32(aMeasuresDataGrid[currentHazardRow].Rows[rowIndex].Cells["MeasureId"].Tag);
+					if (aMeasuresDataGrid[currentHazardRow].Rows[rowIndex].Cells["LastModified"].Value != null) lastModified = Convert.ToInt32(aMeasuresDataGrid[currentHazardRow].Rows[rowIndex].Cells["LastModified"].Value);
+				}
 
 				RAMTypes.RAHazardMeasureType RAHazardMeasure = new RAMTypes.RAHazardMeasureType(
 					0, currentRAId, Convert.ToInt32(aHazardComboBox[currentHazardRow].SelectedValue), measureId, "", implemented, dueDate,
@@ -212,6 +218,13 @@ namespace RAM
 							RAObjExposure = Convert.ToInt32(aRAObjExposuresComboBox[currentHazardRow].SelectedValue);
 					}
 
+					if (aEvaluationsDataGrid[currentHazardRow].Rows[rowIndex].Cells["LastModified"].Value != null) lastModified = Convert.ToInt32(aEvaluationsDataGrid[currentHazardRow].Rows[rowIndex].Cells["LastModified"].Value);
+				}
+				else
+				{
+					// A cleared position is deleted by its stored id and stamp.
+					if (aEvaluationsDataGrid[currentHazardRow].Rows[rowIndex].Cells["PositionId"].Tag != null && aEvaluationsDataGrid[currentHazardRow].Rows[rowIndex].Cells["PositionId"].Tag.ToString() != "")
+						positionId = Convert.ToInt32(aEvaluationsDataGrid[currentHazardRow].Rows[rowIndex].Cells["PositionId"].Tag);
 					if (aEvaluationsDataGrid[currentHazardRow].Rows[rowIndex].Cells["LastModified"].Value != null) lastModified = Convert.ToInt32(aEvaluationsDataGrid[currentHazardRow].Rows[rowIndex].Cells["LastModified"].Value);
 				}
 
