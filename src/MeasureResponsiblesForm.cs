@@ -205,7 +205,7 @@ namespace RAM
                     // case-sensitive, and the edited row itself is skipped.
                     for(int r = 0; r < dataGridView.RowCount; r++)
                     {
-                        if(r != e.RowIndex && dataGridView[e.ColumnIndex, r].Value != null && dataGridView[e.ColumnIndex, r].Value.ToString() == loc_name)
+                        if(loc_name != "" && r != e.RowIndex && dataGridView[e.ColumnIndex, r].Value != null && dataGridView[e.ColumnIndex, r].Value.ToString() == loc_name)
                         {
                             MessageBox.Show(String.Format(Utils.AppMessage("29e"), loc_name), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             // Restores the text captured in CellBeginEdit. This does not re-enter
@@ -340,7 +340,7 @@ namespace RAM
                     // last in FillGrid.
                     for (int c = 0; c < dgr.Cells.Count - 1; c++)
                     {
-                        if (dgr.Cells[c].Value != null)
+                        if (dgr.Cells[c].Value != null && dgr.Cells[c].Tag != null)
                         {
                             switch (DBHandler.deleteMeasureResponsible(new RAMTypes.MeasureResponsibleType(responsibleId, dg.Columns[c].Name, "", Convert.ToInt32(dgr.Cells[c].Tag))))
                             {
