@@ -895,8 +895,11 @@ namespace RAM
                     levelId = Convert.ToInt32(RiskRatingDataGrid.Rows[rowNum].Cells["LevelId"].Value);
                     success = DBHandler.insertRiskRating(Globals.CurrentLanguage, levelId, fromRisk, toRisk, level, color, description, out recordId, out lastModified);                    
                 }
-                RiskRatingDataGrid.Rows[rowNum].Cells["Id"].Value = recordId;
-                RiskRatingDataGrid.Rows[rowNum].Cells["LevelId"].Value = levelId;
+                if (success == RAMTypes.RecordUpdateStateType.Successful)
+                {
+                    RiskRatingDataGrid.Rows[rowNum].Cells["Id"].Value = recordId;
+                    RiskRatingDataGrid.Rows[rowNum].Cells["LevelId"].Value = levelId;
+                }
             }
             else
             {
