@@ -335,7 +335,18 @@ namespace RAM
 
             //Export the report (byte array) as a Microsoft Excel File (xlsx).
             byte[] bytes = this.reportViewer1.LocalReport.Render("EXCELOPENXML", null, out mimeType, out encoding, out extension, out streamIDs, out warnings);
-            using (FileStream stream = new FileStream("E:\\Temp\\output22.xlsx", FileMode.Create))
+            string fileName;
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.Filter = "Excel (*.xlsx)|*.xlsx";
+                dialog.DefaultExt = "xlsx";
+                if (dialog.ShowDialog(this) != DialogResult.OK)
+                {
+                    return;
+                }
+                fileName = dialog.FileName;
+            }
+            using (FileStream stream = new FileStream(fileName, FileMode.Create))
             {
                 //Write the bytes to the file
                 stream.Write(bytes, 0, bytes.Length);
