@@ -55,8 +55,8 @@ namespace RAM
             Text = Utils.AppLabel("Assessment", "124a");
 
             int PrintWidth = reportViewer1.LocalReport.GetDefaultPageSettings().PaperSize.Width;
-            // Use 95% of the paper width
-            PrintWidth = (int)(Convert.ToDouble(PrintWidth) * 0.95);
+            // Use 95% of the paper width, converted from hundredths of an inch to points
+            PrintWidth = (int)(Convert.ToDouble(PrintWidth) * 0.95 * 72 / 100);
 
             // Guarantee that column width will fit page with
 
@@ -73,8 +73,8 @@ namespace RAM
             for (int i = 0; i < ColumnWidths.Length; i++)
             {
                 // Multiply before dividing to keep integer precision; the product must stay within
-                // int range. Example: widths 40 and 60 on paper width 1100 give PrintWidth 1045,
-                // TotalDX 101, columns 413 and 620, ending at position 1034.
+                // int range. Example: widths 40 and 60 on paper width 1100 give PrintWidth 752,
+                // TotalDX 101, columns 297 and 446, ending at position 744.
                 int ColumnDX = Convert.ToInt32(ColumnWidths[i]) * PrintWidth / TotalDX;
                 // The running position never passes PrintWidth; once it is reached, later columns
                 // get 0.
