@@ -53,7 +53,8 @@ namespace RAM
         {
             Text = Utils.AppLabel("Hazardous Factors", "129a");
 
-            int PrintWidth = reportViewer1.LocalReport.GetDefaultPageSettings().PaperSize.Width;
+            // Paper width is in hundredths of an inch; the template widths are in points
+            int PrintWidth = reportViewer1.LocalReport.GetDefaultPageSettings().PaperSize.Width * 72 / 100;
             // Use 95% of the paper width
             PrintWidth = (int)(Convert.ToDouble(PrintWidth) * 0.95);
 
@@ -72,7 +73,7 @@ namespace RAM
             for (int i = 0; i < ColumnWidths.Length; i++)
             {
                 // Multiply before dividing to keep integer precision. Example: widths 100, 200,
-                // 300 on paper width 850 give PrintWidth 807, TotalDX 601, columns 134, 268, 402.
+                // 300 on paper width 850 (612pt) give PrintWidth 581, TotalDX 601, columns 96, 193, 290.
                 int ColumnDX = Convert.ToInt32(ColumnWidths[i]) * PrintWidth / TotalDX;
                 // The running position never passes PrintWidth; once it is reached, later columns
                 // get 0.
