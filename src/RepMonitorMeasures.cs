@@ -49,9 +49,9 @@ namespace RAM
             this.Text = Utils.AppLabel("Risk Control Measures", "129");
 
             Int32 pageWidth = this.reportViewer1.LocalReport.GetDefaultPageSettings().PaperSize.Width ;
-            // Keeps 95% of the paper width as usable width. For example, 827 becomes 785 after
-            // truncation.
-            pageWidth = (Int32)(Convert.ToDouble(pageWidth)*0.95);
+            // Converts the paper width from hundredths of an inch to points and keeps 95% of it as
+            // usable width. For example, 827 becomes 565 after truncation.
+            pageWidth = (Int32)(Convert.ToDouble(pageWidth)*72/100*0.95);
 
             // Starting at 1 avoids division by zero when every width is zero. It also keeps the
             // scaled total just under the page width.
