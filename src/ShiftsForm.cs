@@ -170,7 +170,7 @@ namespace RAM
 					for (int i = 0; i < dg.RowCount; i++) {
 						// Duplicates are checked only within the same language column, by exact
 						// case-sensitive comparison. Empty cells are ignored.
-						if (i != e.RowIndex && dg[e.ColumnIndex, i].Value != null && dg[e.ColumnIndex, i].Value.ToString() == cellValue) {
+						if (cellValue != "" && i != e.RowIndex && dg[e.ColumnIndex, i].Value != null && dg[e.ColumnIndex, i].Value.ToString() == cellValue) {
 							MessageBox.Show((String.Format(Utils.AppMessage("33"), cellValue)), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 							dg[e.ColumnIndex, e.RowIndex].Value = origCellValue;
 							registerChanges = true;
