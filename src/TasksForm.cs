@@ -191,7 +191,7 @@ namespace RAM
                     // match.
                     for (int r = 0; r < prs.RowCount; r++)
                     {
-                        if (r != e.RowIndex && prs[e.ColumnIndex, r].Value != null && prs[e.ColumnIndex, r].Value.ToString() == cellVal)
+                        if (cellVal != "" && r != e.RowIndex && prs[e.ColumnIndex, r].Value != null && prs[e.ColumnIndex, r].Value.ToString() == cellVal)
                         {
                             MessageBox.Show(string.Format(Utils.AppMessage("28"), cellVal), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                             prs[e.ColumnIndex, e.RowIndex].Value = origCellValue;
