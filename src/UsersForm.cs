@@ -296,7 +296,7 @@ namespace RAM
             if (saveState == RAMTypes.RecordUpdateStateType.UpdatedByOtherUser)
             {
                 MessageBox.Show(Utils.AppMessage("24"), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                FillGrid();
+                this.BeginInvoke(new MethodInvoker(FillGrid));
                 return false;
             }
 
