@@ -199,7 +199,7 @@ namespace RAM
                     // Duplicates are checked only within the same language column, using exact,
                     // case-sensitive text.
                     for (int r = 0; r < dataGridView.RowCount; r++ )
-                        if (r != e.RowIndex && dataGridView[e.ColumnIndex, r].Value != null && dataGridView[e.ColumnIndex, r].Value.ToString() == currValue)
+                        if (currValue != "" && r != e.RowIndex && dataGridView[e.ColumnIndex, r].Value != null && dataGridView[e.ColumnIndex, r].Value.ToString() == currValue)
                         {
                             MessageBox.Show(string.Format(Utils.AppMessage("29e"), currValue), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             dataGridView[e.ColumnIndex, e.RowIndex].Value = origCellValue;
@@ -323,7 +323,7 @@ namespace RAM
                     // Count - 1 leaves out the CategoryId column, which is last.
                     for (int c = 0; c < row.Cells.Count - 1; c++)
                     {
-                        if (row.Cells[c].Value != null)
+                        if (row.Cells[c].Value != null && row.Cells[c].Tag != null)
                         {
                             // Convert.ToInt32 accepts the Tag either as the string set by FillGrid
                             // or as the int set after a save.

@@ -158,7 +158,7 @@ namespace RAM
                     cellValue = l[e.ColumnIndex, e.RowIndex].Value.ToString();
                     for (int i = 0; i < l.RowCount; i++) {
                         if (i != e.RowIndex) {
-                            if (l[e.ColumnIndex, i].Value != null && l[e.ColumnIndex, i].Value.ToString() == cellValue) {
+                            if (cellValue != "" && l[e.ColumnIndex, i].Value != null && l[e.ColumnIndex, i].Value.ToString() == cellValue) {
                                 MessageBox.Show(string.Format(Utils.AppMessage("38"), cellValue), Utils.AppMessage("RAM"),
                                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 l[e.ColumnIndex, e.RowIndex].Value = origCellValue;
@@ -277,7 +277,7 @@ namespace RAM
                     // Stops before the last cell, which is PositionId. Empty cells have no record
                     // and are skipped.
                     for (int i = 0; i < (dr.Cells.Count - 1); i++) {
-                        if (dr.Cells[i].Value != null) {
+                        if (dr.Cells[i].Value != null && dr.Cells[i].Tag != null) {
                             switch (DBHandler.deletePosition(new RAMTypes.PositionType(positionId, dg.Columns[i].Name, "",
                                     Convert.ToInt32(dr.Cells[i].Tag)))) {
                                 case RAMTypes.RecordUpdateStateType.Unsuccessful:

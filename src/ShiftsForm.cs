@@ -275,7 +275,7 @@ namespace RAM
 					DBHandler.beginCollectiveTransaction();
 					// The last column is the hidden ShiftId, so it is not deleted as a name.
 					for (int i = 0; i < dgRow.Cells.Count - 1; i++) {
-						if (dgRow.Cells[i].Value != null) {
+						if (dgRow.Cells[i].Value != null && dgRow.Cells[i].Tag != null) {
 							RecordUpdateStateType res = DBHandler.deleteShift(new ShiftType(
 								value,
 								dg.Columns[i].Name,

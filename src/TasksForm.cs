@@ -326,7 +326,7 @@ namespace RAM
                         // Count - 1 skips the TaskId column.
                         for (int c = 0; c < drv.Cells.Count - 1; c++)
                         {
-                            if (drv.Cells[c].Value != null)
+                            if (drv.Cells[c].Value != null && drv.Cells[c].Tag != null)
                             {
                                 switch (DBHandler.deleteTask(new RAMTypes.TaskType(taskId, dg.Columns[c].Name, "", Convert.ToInt32(drv.Cells[c].Tag))))
                                 {
