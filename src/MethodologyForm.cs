@@ -605,7 +605,7 @@ namespace RAM
                 MessageBox.Show(Utils.AppMessage("24"), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // The stored record changed after the grid was loaded. The grid is reloaded from
                 // the database, which drops the edit made here.
-                FillSeverityGrid();
+                BeginInvoke(new MethodInvoker(FillSeverityGrid));
                 return false;
             }
 
@@ -694,7 +694,7 @@ namespace RAM
             else if (success == RAMTypes.RecordUpdateStateType.UpdatedByOtherUser)
             {
                 MessageBox.Show(Utils.AppMessage("24"), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                FillLikelihoodGrid();
+                BeginInvoke(new MethodInvoker(FillLikelihoodGrid));
                 return false;
             }
 
@@ -782,7 +782,7 @@ namespace RAM
             else if (success == RAMTypes.RecordUpdateStateType.UpdatedByOtherUser)
             {
                 MessageBox.Show(Utils.AppMessage("24"), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                FillExposureGrid();
+                BeginInvoke(new MethodInvoker(FillExposureGrid));
                 return false;
             }
 
@@ -923,7 +923,7 @@ namespace RAM
             else if (success == RAMTypes.RecordUpdateStateType.UpdatedByOtherUser)
             {
                 MessageBox.Show(Utils.AppMessage("24"), Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                FillRiskRatingGrid();
+                BeginInvoke(new MethodInvoker(FillRiskRatingGrid));
                 return false;
             }
             return true;
