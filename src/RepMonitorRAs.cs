@@ -29,9 +29,9 @@ namespace RAM
         private void RAReportFixed_Load(object sender, EventArgs e)
         {
             this.Text = Utils.AppLabel("RA List", "126");
-            // Set reduce factor based on paper width
+            // Set reduce factor based on paper width, converted from hundredths of an inch to points
             int w = reportViewer1.LocalReport.GetDefaultPageSettings().PaperSize.Width;
-            w = (int)(Convert.ToDouble(w) * 0.95);
+            w = (int)(Convert.ToDouble(w) * 0.95 * 72 / 100);
             // Now recalculate and store the column widths
             int ChkWidth = 1;
             // ChkWidth starts at 1, so an empty or all-zero width list cannot divide by zero. A
@@ -44,8 +44,8 @@ namespace RAM
             for (int i = 0; i < ColumnWidths.Length; i++)
             {
                 // Integer division rounds each width down. Example: widths 100 and 100 give
-                // ChkWidth 201; a paper width of 800 gives w 760, so each column becomes
-                // 100*760/201 = 378, and the total is 757.
+                // ChkWidth 201; a paper width of 800 gives w 547, so each column becomes
+                // 100*547/201 = 272, and the total is 545.
                 int localWidth = Convert.ToInt32(ColumnWidths[i]) * w / ChkWidth;
                 // widthSum also starts at 1. Clamping here keeps the total of the scaled widths no
                 // larger than w.

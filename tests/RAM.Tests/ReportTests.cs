@@ -118,9 +118,9 @@ namespace RAM.Tests
 
                 Assert.Contains("Plant | Welding", lines);
                 Assert.Contains("Office | Filing", lines);
-                // A4 landscape is 1169 hundredths of an inch wide; 95% of it, 1110, is shared in
-                // proportion to the widths (+1): 650 * 1110 / 1151 and 50 * 1110 / 1151.
-                Assert.Equal(Enumerable.Repeat("48", 10).Prepend("626"), widths);
+                // A4 landscape is 1169 hundredths of an inch wide, 841 points; 95% of it, 799, is
+                // shared in proportion to the widths (+1): 650 * 799 / 1151 and 50 * 799 / 1151.
+                Assert.Equal(Enumerable.Repeat("34", 10).Prepend("451"), widths);
                 Assert.Contains("ColumnWidths: " + string.Join(", ", widths), lines);
             }
         }
