@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.Office.Interop.Excel, the host program Excel, which is not to be had
-// here. Only the members RAM calls (MainForm.15.cs, mostly through dynamic, so the classes are
+// here. Only the members RAM calls (MainForm.PreventionPlanReport.cs, mostly through dynamic, so the classes are
 // public and the members have the shapes called) are here: a workbook of sheets whose cells keep
 // what the code writes. Formatting is kept but has no effect. Making the application visible hands
 // each sheet to the user: it is written as a CSV file (UTF-8) in the temp folder and opened with

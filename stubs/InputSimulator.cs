@@ -1,5 +1,5 @@
 // Stand-in for WindowsInput (InputSimulator), a keyboard device simulator that no package registry
-// here serves. Only the member RAM calls (MainForm.12.cs) is here: SimulateKeyDown replays a key
+// here serves. Only the member RAM calls (MainForm.GridEditing.cs) is here: SimulateKeyDown replays a key
 // press to the control that has the focus, as the keyboard would: the key-down message and, for a
 // key that types a character (letters, digits, space), the character message.
 using System;

@@ -35,7 +35,7 @@ namespace RAM.Tests
                     Assert.True(labels.Contains(id), "label " + id + " is missing");
 
                 Globals.ApplicationMessages = ((Collection<string>)args[3]).ToDictionary(l => l.Split('=')[0].Trim(), l => l.Split('=')[1].Trim());
-                // MainForm.3 passes "10" / "10a" through a variable, with one argument.
+                // MainForm.NodeMenus passes "10" / "10a" through a variable, with one argument.
                 foreach (var (id, argc) in CallSites().Concat(new[] { ("10", 1), ("10a", 1) }))
                 {
                     string text = Utils.AppMessage(id);
