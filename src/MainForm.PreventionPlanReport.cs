@@ -25,7 +25,6 @@ namespace RAM
             try
             {
                 Microsoft.Office.Interop.Excel.Application objApp = new Microsoft.Office.Interop.Excel.Application();
-                object updateS = objApp.DisplayAlerts;
                 Workbook workbook = objApp.Workbooks.Add(XlWBATemplate.xlWBATWorksheet);
                 // This is a new Excel instance, so Workbooks[1] is the workbook just added, with
                 // its single worksheet.
@@ -68,32 +67,32 @@ namespace RAM
 
                     // Header cells wrap and centre so the long column titles fit the fixed widths
                     // set above.
-                    Range vb = objSheet.Range[objSheet.Cells[3, 1], objSheet.Cells[3, 11]];
-                    vb.HorizontalAlignment = XlHAlign.xlHAlignCenter;
-                    vb.WrapText = true;
-                    vb.VerticalAlignment = XlVAlign.xlVAlignCenter;
+                    Range headerRange = objSheet.Range[objSheet.Cells[3, 1], objSheet.Cells[3, 11]];
+                    headerRange.HorizontalAlignment = XlHAlign.xlHAlignCenter;
+                    headerRange.WrapText = true;
+                    headerRange.VerticalAlignment = XlVAlign.xlVAlignCenter;
 
-                    int l1 = 3;
+                    int sheetRow = 3;
                     Collection<RARiskEvaluationPositionType> raRiskEvaluationPositions = DBHandler.readRARiskEvaluationPositions(currentRAId, Globals.CurrentLanguage, "");
                     int positionId = 0;
                     string positionName = "";
                     int hazardId = 0;
                     string hazardName = "";
-                    List<List<string>> list1 = new List<List<string>>();
-                    List<List<string>> list2 = new List<List<string>>();
-                    List<List<string>> list3 = new List<List<string>>();
-                    List<List<string>> list4 = new List<List<string>>();
-                    Range cb;
+                    List<List<string>> measureNames = new List<List<string>>();
+                    List<List<string>> measureActions = new List<List<string>>();
+                    List<List<string>> measureDeadlines = new List<List<string>>();
+                    List<List<string>> measureResponsibles = new List<List<string>>();
+                    Range tableRange;
                     // There is one slot per measure category. The four lists stay the same length
                     // per slot, so index j in each refers to the same measure.
                     for (int index = 0; index < 4; ++index)
                     {
-                        list1.Add(new List<string>());
-                        list2.Add(new List<string>());
-                        list3.Add(new List<string>());
-                        list4.Add(new List<string>());
+                        measureNames.Add(new List<string>());
+                        measureActions.Add(new List<string>());
+                        measureDeadlines.Add(new List<string>());
+                        measureResponsibles.Add(new List<string>());
                     }
-                    int num3 = 0;
+                    int measureNumber = 0;
                     foreach (RARiskEvaluationPositionType evaluationPositionType in raRiskEvaluationPositions.OrderBy<RARiskEvaluationPositionType, string>(h => h.PositionName))
                     {
                         // A row is written only when the position or hazard id differs from the
@@ -102,50 +101,50 @@ namespace RAM
                         // first record.
                         if (positionId != evaluationPositionType.PositionId && positionId > 0 || hazardId != evaluationPositionType.HazardId && hazardId > 0)
                         {
-                            ++l1;
+                            ++sheetRow;
                             // Data starts at row 4 below the header in row 3, so row 4 gets No. 1.
-                            objSheet.Cells[l1, 1] = l1 - 3;
-                            objSheet.Cells[l1, 2] = positionName;
-                            objSheet.Cells[l1, 3] = hazardName;
-                            num3 = 0;
-                            string str1 = "";
-                            string str2 = "";
-                            string sampleLog1 = "";
+                            objSheet.Cells[sheetRow, 1] = sheetRow - 3;
+                            objSheet.Cells[sheetRow, 2] = positionName;
+                            objSheet.Cells[sheetRow, 3] = hazardName;
+                            measureNumber = 0;
+                            string actionsText = "";
+                            string deadlinesText = "";
+                            string responsiblesText = "";
                             for (int index = 0; index < 4; ++index)
                             {
-                                string str3 = "";
-                                for (int j = 0; j < list1[index].Count; ++j)
+                                string measuresText = "";
+                                for (int j = 0; j < measureNames[index].Count; ++j)
                                 {
                                     // The counter runs across all four category columns and is not
                                     // reset per category. If a group has 2 technical measures and
                                     // 1 organisational one, D gets "1." and "2." and E gets "3.".
-                                    ++num3;
-                                    str3 = str3 + (str3 != "" ? Environment.NewLine : "") + num3 + ". " + list1[index][j];
+                                    ++measureNumber;
+                                    measuresText = measuresText + (measuresText != "" ? Environment.NewLine : "") + measureNumber + ". " + measureNames[index][j];
                                     // Actions, deadlines and responsible persons reuse the
                                     // measure's number, so each entry in H to J points back to a
                                     // measure in D to G. Empty values are skipped but their number
                                     // is still used, so H to J can show gaps such as "1." then
                                     // "3.".
-                                    if (list2[index][j] != null && list2[index][j] != "")
-                                        str1 = str1 + (str1 != "" ? Environment.NewLine : "") + num3 + ". " + list2[index][j];
-                                    if (list3[index][j] != null && list3[index][j] != "")
-                                        str2 = str2 + (str2 != "" ? Environment.NewLine : "") + num3 + ". " + list3[index][j];
-                                    if (list4[index][j] != null && list4[index][j] != "")
-                                        sampleLog1 = sampleLog1 + (sampleLog1 != "" ? Environment.NewLine : "") + num3 + ". " + list4[index][j];
+                                    if (measureActions[index][j] != null && measureActions[index][j] != "")
+                                        actionsText = actionsText + (actionsText != "" ? Environment.NewLine : "") + measureNumber + ". " + measureActions[index][j];
+                                    if (measureDeadlines[index][j] != null && measureDeadlines[index][j] != "")
+                                        deadlinesText = deadlinesText + (deadlinesText != "" ? Environment.NewLine : "") + measureNumber + ". " + measureDeadlines[index][j];
+                                    if (measureResponsibles[index][j] != null && measureResponsibles[index][j] != "")
+                                        responsiblesText = responsiblesText + (responsiblesText != "" ? Environment.NewLine : "") + measureNumber + ". " + measureResponsibles[index][j];
                                 }
-                                objSheet.Cells[l1, 4 + index] = str3;
+                                objSheet.Cells[sheetRow, 4 + index] = measuresText;
                             }
-                            objSheet.Cells[l1, 8] = str1;
-                            objSheet.Cells[l1, 9] = str2;
-                            objSheet.Cells[l1, 10] = sampleLog1;
+                            objSheet.Cells[sheetRow, 8] = actionsText;
+                            objSheet.Cells[sheetRow, 9] = deadlinesText;
+                            objSheet.Cells[sheetRow, 10] = responsiblesText;
                             // The lists are cleared after writing so the next position or hazard
                             // starts empty.
                             for (int index = 0; index < 4; ++index)
                             {
-                                list1[index].Clear();
-                                list2[index].Clear();
-                                list3[index].Clear();
-                                list4[index].Clear();
+                                measureNames[index].Clear();
+                                measureActions[index].Clear();
+                                measureDeadlines[index].Clear();
+                                measureResponsibles[index].Clear();
                             }
                         }
                         // Measures are added once per group to the current group's lists, which
@@ -157,10 +156,10 @@ namespace RAM
                             // Measures with any other category are left out of the report.
                             if (hazardMeasure.CategoryId >= 1 && hazardMeasure.CategoryId <= 4)
                             {
-                                list1[hazardMeasure.CategoryId - 1].Add(hazardMeasure.MeasureName);
-                                list2[hazardMeasure.CategoryId - 1].Add(hazardMeasure.Comments);
-                                list3[hazardMeasure.CategoryId - 1].Add(hazardMeasure.Deadline);
-                                list4[hazardMeasure.CategoryId - 1].Add(hazardMeasure.ResponsibleName);
+                                measureNames[hazardMeasure.CategoryId - 1].Add(hazardMeasure.MeasureName);
+                                measureActions[hazardMeasure.CategoryId - 1].Add(hazardMeasure.Comments);
+                                measureDeadlines[hazardMeasure.CategoryId - 1].Add(hazardMeasure.Deadline);
+                                measureResponsibles[hazardMeasure.CategoryId - 1].Add(hazardMeasure.ResponsibleName);
                             }
                         }
                         positionId = evaluationPositionType.PositionId;
@@ -173,56 +172,56 @@ namespace RAM
                     // there is no data.
                     if (raRiskEvaluationPositions.Count > 0)
                     {
-                        ++l1;
-                        objSheet.Cells[l1, 1] = l1 - 3;
-                        objSheet.Cells[l1, 2] = positionName;
-                        objSheet.Cells[l1, 3] = hazardName;
-                        num3 = 0;
-                        string str1 = "";
-                        string str2 = "";
-                        string sampleLog1 = "";
+                        ++sheetRow;
+                        objSheet.Cells[sheetRow, 1] = sheetRow - 3;
+                        objSheet.Cells[sheetRow, 2] = positionName;
+                        objSheet.Cells[sheetRow, 3] = hazardName;
+                        measureNumber = 0;
+                        string actionsText = "";
+                        string deadlinesText = "";
+                        string responsiblesText = "";
                         for (int index = 0; index < 4; ++index)
                         {
-                            string str3 = "";
-                            for (int j = 0; j < list1[index].Count; ++j)
+                            string measuresText = "";
+                            for (int j = 0; j < measureNames[index].Count; ++j)
                             {
-                                ++num3;
-                                str3 = str3 + (str3 != "" ? Environment.NewLine : "") + num3.ToString() + ". " + list1[index][j];
-                                if (list2[index][j] != null && list2[index][j] != "")
-                                    str1 = str1 + (str1 != "" ? Environment.NewLine : "") + num3.ToString() + ". " + list2[index][j];
-                                if (list3[index][j] != null && list3[index][j] != "")
-                                    str2 = str2 + (str2 != "" ? Environment.NewLine : "") + num3.ToString() + ". " + list3[index][j];
-                                if (list4[index][j] != null && list4[index][j] != "")
-                                    sampleLog1 = sampleLog1 + (sampleLog1 != "" ? Environment.NewLine : "") + num3.ToString() + ". " + list4[index][j];
+                                ++measureNumber;
+                                measuresText = measuresText + (measuresText != "" ? Environment.NewLine : "") + measureNumber.ToString() + ". " + measureNames[index][j];
+                                if (measureActions[index][j] != null && measureActions[index][j] != "")
+                                    actionsText = actionsText + (actionsText != "" ? Environment.NewLine : "") + measureNumber.ToString() + ". " + measureActions[index][j];
+                                if (measureDeadlines[index][j] != null && measureDeadlines[index][j] != "")
+                                    deadlinesText = deadlinesText + (deadlinesText != "" ? Environment.NewLine : "") + measureNumber.ToString() + ". " + measureDeadlines[index][j];
+                                if (measureResponsibles[index][j] != null && measureResponsibles[index][j] != "")
+                                    responsiblesText = responsiblesText + (responsiblesText != "" ? Environment.NewLine : "") + measureNumber.ToString() + ". " + measureResponsibles[index][j];
                             }
-                            objSheet.Cells[l1, 4 + index] = str3;
+                            objSheet.Cells[sheetRow, 4 + index] = measuresText;
                         }
-                        objSheet.Cells[l1, 8] = str1;
-                        objSheet.Cells[l1, 9] = str2;
-                        objSheet.Cells[l1, 10] = sampleLog1;
+                        objSheet.Cells[sheetRow, 8] = actionsText;
+                        objSheet.Cells[sheetRow, 9] = deadlinesText;
+                        objSheet.Cells[sheetRow, 10] = responsiblesText;
                     }
                     objSheet.Rows[2].Font.Name = "Arial";
                     objSheet.Rows[2].Font.Size = 8;
                     // This range covers the header row through the last data row. With no data it
                     // is only the header.
-                    cb = objSheet.Range[objSheet.Cells[3, 1], objSheet.Cells[l1, 11]];
-                    cb.Font.Name = "Arial";
-                    cb.Font.Size = 8;
-                    cb.Cells.BorderAround(XlLineStyle.xlContinuous, XlBorderWeight.xlThin, XlColorIndex.xlColorIndexAutomatic, Type.Missing);
+                    tableRange = objSheet.Range[objSheet.Cells[3, 1], objSheet.Cells[sheetRow, 11]];
+                    tableRange.Font.Name = "Arial";
+                    tableRange.Font.Size = 8;
+                    tableRange.Cells.BorderAround(XlLineStyle.xlContinuous, XlBorderWeight.xlThin, XlColorIndex.xlColorIndexAutomatic, Type.Missing);
                     // The inside lines are first turned on as continuous, then made thick. Weight
                     // is set on borders that already have a line style.
-                    cb.Cells.Borders[XlBordersIndex.xlInsideHorizontal].LineStyle = XlLineStyle.xlContinuous;
-                    cb.Cells.Borders[XlBordersIndex.xlInsideVertical].LineStyle = XlLineStyle.xlContinuous;
-                    cb.Cells.Borders[XlBordersIndex.xlInsideHorizontal].Weight = XlBorderWeight.xlThick;
-                    cb.Cells.Borders[XlBordersIndex.xlInsideVertical].Weight = XlBorderWeight.xlThick;
-                    cb.Cells.Borders[XlBordersIndex.xlEdgeTop].Weight = XlBorderWeight.xlThick;
-                    cb.Cells.Borders[XlBordersIndex.xlEdgeBottom].Weight = XlBorderWeight.xlThick;
-                    cb.Cells.Borders[XlBordersIndex.xlEdgeLeft].Weight = XlBorderWeight.xlThick;
-                    cb.Cells.Borders[XlBordersIndex.xlEdgeRight].Weight = XlBorderWeight.xlThick;
+                    tableRange.Cells.Borders[XlBordersIndex.xlInsideHorizontal].LineStyle = XlLineStyle.xlContinuous;
+                    tableRange.Cells.Borders[XlBordersIndex.xlInsideVertical].LineStyle = XlLineStyle.xlContinuous;
+                    tableRange.Cells.Borders[XlBordersIndex.xlInsideHorizontal].Weight = XlBorderWeight.xlThick;
+                    tableRange.Cells.Borders[XlBordersIndex.xlInsideVertical].Weight = XlBorderWeight.xlThick;
+                    tableRange.Cells.Borders[XlBordersIndex.xlEdgeTop].Weight = XlBorderWeight.xlThick;
+                    tableRange.Cells.Borders[XlBordersIndex.xlEdgeBottom].Weight = XlBorderWeight.xlThick;
+                    tableRange.Cells.Borders[XlBordersIndex.xlEdgeLeft].Weight = XlBorderWeight.xlThick;
+                    tableRange.Cells.Borders[XlBordersIndex.xlEdgeRight].Weight = XlBorderWeight.xlThick;
                     // Column A holds only the row number and is centred on every row.
                     objSheet.Columns["A"].HorizontalAlignment = XlHAlign.xlHAlignCenter;
-                    cb.WrapText = true;
-                    cb.VerticalAlignment = XlVAlign.xlVAlignCenter;
+                    tableRange.WrapText = true;
+                    tableRange.VerticalAlignment = XlVAlign.xlVAlignCenter;
                 }
                 catch (Exception)
                 {

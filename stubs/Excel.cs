@@ -35,10 +35,7 @@ namespace Microsoft.Office.Interop.Excel
         public Application()
         {
             Workbooks = new Workbooks();
-            DisplayAlerts = true;
         }
-
-        public bool DisplayAlerts { get; set; }
 
         public Workbooks Workbooks { get; private set; }
 
