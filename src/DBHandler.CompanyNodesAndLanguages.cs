@@ -342,10 +342,10 @@ namespace RAM
                         // transaction. Example: ids 1 to 40 exist, so the copy gets 41. Each
                         // recursive call reads the maximum again, so nodes inserted earlier in
                         // this copy are counted.
-                        int newNewodeId = getMaxNodeId() + 1;
+                        int newNodeId = getMaxNodeId() + 1;
 
                         SQLiteCommand command = DBHandler.sqlCommand(String.Format("INSERT INTO CompanyStructure (Id, ParentId, NodeLevel, LastModified) "
-                                                     + "VALUES ({0}, {1}, {2}, {3})", newNewodeId, destNodeId, (int)rootNode.Level, EpochNow()), conn);
+                                                     + "VALUES ({0}, {1}, {2}, {3})", newNodeId, destNodeId, (int)rootNode.Level, EpochNow()), conn);
                         if (command.ExecuteNonQuery() == 0)
                             {
                             if (transaction != null && transaction.Connection != null)
@@ -356,7 +356,7 @@ namespace RAM
                         checkInsertLanguage(lang);
 
                         command = DBHandler.sqlCommand(String.Format("INSERT INTO CompanyStructureNames (NodeId, ParentId, LangCode, Name, LastModified) "
-                                                      + "VALUES ({0}, {1}, @lang, @name, {2})", newNewodeId, destNodeId, EpochNow()), conn);
+                                                      + "VALUES ({0}, {1}, @lang, @name, {2})", newNodeId, destNodeId, EpochNow()), conn);
                         command.Parameters.AddWithValue("@lang", lang);
                         command.Parameters.AddWithValue("@name", rootNode.Name);
                         if (command.ExecuteNonQuery() == 0)
@@ -373,13 +373,13 @@ namespace RAM
                                                         + "SELECT {0}, {1}, LangCode, Name, {2} "
                                                         + "  FROM CompanyStructureNames "
                                                         + " WHERE NodeId = {3} "
-                                                        + "   AND LangCode <> @lang", newNewodeId, destNodeId, EpochNow(), rootNode.Id), conn);
+                                                        + "   AND LangCode <> @lang", newNodeId, destNodeId, EpochNow(), rootNode.Id), conn);
                         command.Parameters.AddWithValue("@lang", lang);
                         command.ExecuteNonQuery();
 
                         // Children of the source are attached under the new copy, not under the
                         // destination itself.
-                        rootNodeId = newNewodeId;
+                        rootNodeId = newNodeId;
                         }
 
                     // Sections hold risk assessments rather than child nodes, so only they copy
