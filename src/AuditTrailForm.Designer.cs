@@ -98,7 +98,7 @@ namespace RAM
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "AuditTrailForm";
             this.Text = "User Actions Log";
-            this.Load += new System.EventHandler(this.Users_Load);
+            this.Load += new System.EventHandler(this.AuditTrailForm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.UsersDataGrid)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -70,7 +70,7 @@ namespace RAM
 
         }
 
-        private void Users_Load(object sender, EventArgs e)
+        private void AuditTrailForm_Load(object sender, EventArgs e)
         {
             this.Text = Utils.AppLabel("User Actions Log", "109");
 

@@ -49,7 +49,7 @@ namespace RAM
             InitializeComponent();
         }
 
-        private void RAReportFixed_Load(object sender, EventArgs e)
+        private void RepMonitorEvaluations_Load(object sender, EventArgs e)
         {
             // The ReportTitle parameter below reuses this caption, so it must be set first.
             Text = Utils.AppLabel("Assessment", "124a");
@@ -262,7 +262,7 @@ namespace RAM
             Icon = (Icon)resources.GetObject("$this.Icon");
             Name = "RepMonitorEvaluations";
             Text = "Print";
-            Load += new EventHandler(RAReportFixed_Load);
+            Load += new EventHandler(RepMonitorEvaluations_Load);
             ((ISupportInitialize)companyDataBindingSource1).EndInit();
             ((ISupportInitialize)rAMDataSet2).EndInit();
             ((ISupportInitialize)MonitorRAsBindingSource).EndInit();

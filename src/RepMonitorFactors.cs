@@ -49,7 +49,7 @@ namespace RAM
             InitializeComponent();
         }
 
-        private void RAReportFixed_Load(object sender, EventArgs e)
+        private void RepMonitorFactors_Load(object sender, EventArgs e)
         {
             Text = Utils.AppLabel("Hazardous Factors", "129a");
 
@@ -249,7 +249,7 @@ namespace RAM
             Icon = (Icon)resources.GetObject("$this.Icon");
             Name = "RepMonitorFactors";
             Text = "Print";
-            Load += new EventHandler(RAReportFixed_Load);
+            Load += new EventHandler(RepMonitorFactors_Load);
             ((ISupportInitialize)companyDataBindingSource1).EndInit();
             ((ISupportInitialize)rAMDataSet2).EndInit();
             ((ISupportInitialize)MonitorRAsBindingSource).EndInit();

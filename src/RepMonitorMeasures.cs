@@ -44,7 +44,7 @@ namespace RAM
         #endregion
 
         #region "Event Handling"
-        private void RAReportFixed_Load(object sender, EventArgs e)
+        private void RepMonitorMeasures_Load(object sender, EventArgs e)
         {
             this.Text = Utils.AppLabel("Risk Control Measures", "129");
 
@@ -206,7 +206,7 @@ namespace RAM
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "RepMonitorMeasures";
             this.Text = "Print";
-            this.Load += new System.EventHandler(this.RAReportFixed_Load);
+            this.Load += new System.EventHandler(this.RepMonitorMeasures_Load);
             ((System.ComponentModel.ISupportInitialize)(this.companyDataBindingSource1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.rAMDataSet2)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.MonitorRAsBindingSource)).EndInit();

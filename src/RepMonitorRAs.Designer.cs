@@ -86,7 +86,7 @@ namespace RAM
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "RepMonitorRAs";
             this.Text = "Print";
-            this.Load += new System.EventHandler(this.RAReportFixed_Load);
+            this.Load += new System.EventHandler(this.RepMonitorRAs_Load);
             ((System.ComponentModel.ISupportInitialize)(this.companyDataBindingSource1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.rAMDataSet2)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.MonitorRAsBindingSource)).EndInit();

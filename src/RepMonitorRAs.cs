@@ -26,7 +26,7 @@ namespace RAM
             DtTable = dataTable;
             InitializeComponent();
         }
-        private void RAReportFixed_Load(object sender, EventArgs e)
+        private void RepMonitorRAs_Load(object sender, EventArgs e)
         {
             this.Text = Utils.AppLabel("RA List", "126");
             // Set reduce factor based on paper width, converted from hundredths of an inch to points
