@@ -150,18 +150,18 @@ namespace RAM
                         // Measures are added once per group to the current group's lists, which
                         // are written and cleared when the group changes.
                         if (positionId != evaluationPositionType.PositionId || hazardId != evaluationPositionType.HazardId)
-                        foreach (RAHazardMeasureType hazardMeasure in DBHandler.readRAHazardMeasures(currentRAId, evaluationPositionType.HazardId, Globals.CurrentLanguage, ""))
-                        {
-                            // Categories 1 to 4 go to slots 0 to 3, which become columns D to G.
-                            // Measures with any other category are left out of the report.
-                            if (hazardMeasure.CategoryId >= 1 && hazardMeasure.CategoryId <= 4)
+                            foreach (RAHazardMeasureType hazardMeasure in DBHandler.readRAHazardMeasures(currentRAId, evaluationPositionType.HazardId, Globals.CurrentLanguage, ""))
                             {
-                                measureNames[hazardMeasure.CategoryId - 1].Add(hazardMeasure.MeasureName);
-                                measureActions[hazardMeasure.CategoryId - 1].Add(hazardMeasure.Comments);
-                                measureDeadlines[hazardMeasure.CategoryId - 1].Add(hazardMeasure.Deadline);
-                                measureResponsibles[hazardMeasure.CategoryId - 1].Add(hazardMeasure.ResponsibleName);
+                                // Categories 1 to 4 go to slots 0 to 3, which become columns D to G.
+                                // Measures with any other category are left out of the report.
+                                if (hazardMeasure.CategoryId >= 1 && hazardMeasure.CategoryId <= 4)
+                                {
+                                    measureNames[hazardMeasure.CategoryId - 1].Add(hazardMeasure.MeasureName);
+                                    measureActions[hazardMeasure.CategoryId - 1].Add(hazardMeasure.Comments);
+                                    measureDeadlines[hazardMeasure.CategoryId - 1].Add(hazardMeasure.Deadline);
+                                    measureResponsibles[hazardMeasure.CategoryId - 1].Add(hazardMeasure.ResponsibleName);
+                                }
                             }
-                        }
                         positionId = evaluationPositionType.PositionId;
                         positionName = evaluationPositionType.PositionName;
                         hazardId = evaluationPositionType.HazardId;
