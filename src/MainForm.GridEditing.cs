@@ -251,7 +251,9 @@ namespace RAM
         
         /// <summary>
         /// The key is pressed again through InputSimulator; a WinForms key is its virtual-key code.
-        /// The combo that was just shown gets the keystroke that opened it.
+        /// The combo that was just shown gets the keystroke that opened it. Where no picker took the
+        /// focus, the key is not replayed: it would come back to the control that raised it, and so
+        /// to this handler, without end.
         /// </summary>
         private void SendKeyDown(Keys keyCode)
         {
@@ -283,7 +285,8 @@ namespace RAM
                             if (aRAHazards != null && aRAHazards.Count > tab)
                                 hazardId = aRAHazards[tab].HazardId;
                             FillHazardsComboBox(tab, currentRAId, hazardId);
-                            SendKeyDown(e.KeyCode);
+                            if (!aHazardTextBox[tab].Focused)
+                                SendKeyDown(e.KeyCode);
                         }
                         return;
                     }
@@ -298,7 +301,8 @@ namespace RAM
                         if (aFactorsDataGrid[tab].Columns[aFactorsDataGrid[tab].CurrentCell.ColumnIndex].Name == "FactorName" && e.KeyCode != Keys.Tab && e.KeyCode != Keys.Up && e.KeyCode != Keys.Down && e.KeyCode != Keys.Left && e.KeyCode != Keys.Right && e.KeyCode != Keys.ShiftKey)
                         {
                             displayAFactorsCombo(aFactorsDataGrid[tab], aFactorsDataGrid[tab].CurrentCell.RowIndex, aFactorsDataGrid[tab].CurrentCell.ColumnIndex);
-                            SendKeyDown(e.KeyCode);
+                            if (!aFactorsDataGrid[tab].Focused)
+                                SendKeyDown(e.KeyCode);
                         }
                         return;
                     }
@@ -315,7 +319,8 @@ namespace RAM
                             if (e.KeyCode != Keys.Tab && e.KeyCode != Keys.Up && e.KeyCode != Keys.Down && e.KeyCode != Keys.Left && e.KeyCode != Keys.Right && e.KeyCode != Keys.ShiftKey)
                             {
                                 displayAMeasuresCombo(aMeasuresDataGrid[tab], aMeasuresDataGrid[tab].CurrentCell.RowIndex, aMeasuresDataGrid[tab].CurrentCell.ColumnIndex);
-                                SendKeyDown(e.KeyCode);
+                                if (!aMeasuresDataGrid[tab].Focused)
+                                    SendKeyDown(e.KeyCode);
                             }
                         }
                         else if (aMeasuresDataGrid[tab].Columns[aMeasuresDataGrid[tab].CurrentCell.ColumnIndex].Name == "ResponsibleName")
@@ -323,7 +328,8 @@ namespace RAM
                             if (e.KeyCode != Keys.Tab && e.KeyCode != Keys.Up && e.KeyCode != Keys.Down && e.KeyCode != Keys.Left && e.KeyCode != Keys.Right && e.KeyCode != Keys.ShiftKey)
                             {
                                 displayAResponsiblesCombo(aMeasuresDataGrid[tab], aMeasuresDataGrid[tab].CurrentCell.RowIndex, aMeasuresDataGrid[tab].CurrentCell.ColumnIndex);
-                                SendKeyDown(e.KeyCode);
+                                if (!aMeasuresDataGrid[tab].Focused)
+                                    SendKeyDown(e.KeyCode);
                             }
                         }
                         // Other columns take the key as it is.
@@ -368,7 +374,9 @@ namespace RAM
                                     displayARAObjExposuresCombo(aEvaluationsDataGrid[tab], aEvaluationsDataGrid[tab].CurrentCell.RowIndex, aEvaluationsDataGrid[tab].CurrentCell.ColumnIndex);
                                     break;
                             }
-                            SendKeyDown(e.KeyCode);
+                            // Risk and RAObjective have no picker: the key does nothing there.
+                            if (!aEvaluationsDataGrid[tab].Focused)
+                                SendKeyDown(e.KeyCode);
                         }
                         return;
                     }

@@ -1,7 +1,8 @@
 // Stand-in for WindowsInput (InputSimulator), a keyboard device simulator that no package registry
-// here serves. Only the member RAM calls (MainForm.GridEditing.cs) is here: SimulateKeyDown replays a key
-// press to the control that has the focus, as the keyboard would: the key-down message and, for a
-// key that types a character (letters, digits, space), the character message.
+// here serves. Only the member RAM calls (MainForm.GridEditing.cs) is here: SimulateKeyDown puts a key
+// press into the input queue, as the keyboard would. Once the message being handled is done, the
+// control that then has the focus gets the key-down message and, for a key that types a character
+// (letters, digits, space), the character message.
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -17,7 +18,11 @@ namespace WindowsInput
     {
         public static void SimulateKeyDown(VirtualKeyCode keyCode)
         {
-            Native.FocusedControl.KeyDown((Keys)keyCode);
+            foreach (Form form in Application.OpenForms)
+            {
+                form.BeginInvoke(new Action(() => Native.FocusedControl.KeyDown((Keys)keyCode)));
+                return;
+            }
         }
     }
 }

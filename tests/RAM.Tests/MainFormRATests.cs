@@ -252,6 +252,52 @@ namespace RAM.Tests
         }
 
         [Fact]
+        public void AKeyTypedIntoACellReachesItsPickerOnceAndIsSwallowedWhereNoPickerOpens()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                DBHandler.insertSeverity(1, L, "Minor", "", out _, out _);
+                SelectRA(form, assessed: true);
+                Field<TabControl>(form, "RATabControl").SelectTab(3);
+                int ra = DBHandler.readRAs(L, "").Single().Id;
+                var evaluations = Row<DataGridView>(form, "aEvaluationsDataGrid");
+                var factors = Row<DataGridView>(form, "aFactorsDataGrid");
+                // Keys replayed back to the window are counted. Past a few, its handler is taken
+                // off, so a key replayed without end fails the test and does not hang it.
+                int replayed = 0;
+                var handler = (KeyEventHandler)Delegate.CreateDelegate(typeof(KeyEventHandler), form, "MainForm_KeyDown");
+                form.KeyDown += (s, e) => { if (++replayed > 3) form.KeyDown -= handler; };
+                void Type(DataGridView grid, string column, Keys key, int row = 0)
+                {
+                    replayed = 0;
+                    grid.CurrentCell = grid[column, row];
+                    Assert.True(grid.Focus());
+                    Call(form, "MainForm_KeyDown", grid, new KeyEventArgs(key));
+                    Application.DoEvents();
+                }
+
+                // A digit in the Risk cell, which has no picker: the cell, the file and the window stay.
+                var risk = evaluations["Risk", 0].Value;
+                Type(evaluations, "Risk", Keys.D1);
+                Assert.Equal((0, risk, true), (replayed, evaluations["Risk", 0].Value, evaluations.Focused));
+                Assert.Equal((2, 3), DBHandler.readRARiskEvaluations(ra, 1, L).Select(v => (v.Severity, v.Likelihood)).Single());
+                Assert.True(form.Visible);
+                // A letter in the new factor row of a hazard with no factor left opens nothing.
+                Type(factors, "FactorName", Keys.G, factors.NewRowIndex);
+                Assert.Equal((0, false), (replayed, Row<ComboBox>(form, "aFactorsComboBox").Visible));
+                // A digit in the severity cell opens its list, and the queued key is typed into it.
+                Type(evaluations, "Severity", Keys.D1);
+                var severities = Row<ComboBox>(form, "aSeveritiesComboBox");
+                Assert.Equal((true, "1 - Minor"), (severities.Focused, severities.Text));
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
         public void WritesGoThroughAfterTheFileIsClosedAndOpenedAgain()
         {
             var form = WithNewFile(out string file);
