@@ -319,6 +319,11 @@ namespace RAM {
             if (DBHandler.isConnectedToDB()) {
                 MethodologyForm methodologyForm = new MethodologyForm();
                 methodologyForm.ShowDialog();
+                // With three parameters the dialog keeps no results of its own: each severity x
+                // likelihood x exposure gets the level whose range holds its product.
+                if (Globals.MethodologyParameters == 3)
+                    DBHandler.calculateRiskResults(new System.Collections.ObjectModel.Collection<RiskRatingRangeType>(DBHandler.readRiskRating(Globals.CurrentLanguage)
+                        .Select(r => new RiskRatingRangeType(r.FromRisk, r.ToRisk, r.LevelId)).ToList()), Globals.CurrentLanguage);
                 // The risk results and ratings are reloaded because the methodology dialog may
                 // have changed the scoring tables.
                 riskResults = DBHandler.readRiskResults(Globals.CurrentLanguage);

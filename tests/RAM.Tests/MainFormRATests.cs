@@ -132,6 +132,65 @@ namespace RAM.Tests
         }
 
         [Fact]
+        public void WithThreeParametersEachTripleGetsTheLevelOfItsProductWhenTheMethodologyCloses()
+        {
+            var form = WithNewFile(out string file, f =>
+            {
+                if (f is CompanyDataForm) Field<RadioButton>(f, "Params3RadioButton").Checked = true;
+                return false;
+            });
+            try
+            {
+                Click(form, "MethodologyButton_Click", answer: f =>
+                {
+                    if (!(f is MethodologyForm methodology)) return false;
+                    foreach (var (grid, column, value) in new[] { ("SeverityDataGrid", "Severity", "1"), ("SeverityDataGrid", "Severity", "2"),
+                        ("LikelihoodDataGrid", "Likelihood", "1"), ("LikelihoodDataGrid", "Likelihood", "2"), ("ExposuresDataGrid", "Exposure", "1"), ("ExposuresDataGrid", "Exposure", "2") })
+                        EnterRow(methodology, grid, column, value, "Assessment", column + value, "Description", "-");
+                    EnterRow(methodology, "RiskRatingDataGrid", "FromRisk", "1", "ToRisk", "4", "Level", "Low", "Color", "00FF00", "Description", "Acceptable");
+                    EnterRow(methodology, "RiskRatingDataGrid", "FromRisk", "5", "ToRisk", "16", "Level", "High", "Color", "0000FF", "Description", "Not acceptable");
+                    methodology.Close();
+                    return true;
+                });
+                Assert.Equal(new[] { "1x1x1 Low", "1x1x2 Low", "1x2x1 Low", "1x2x2 Low", "2x1x1 Low", "2x1x2 Low", "2x2x1 Low", "2x2x2 High" },
+                    DBHandler.readRiskResults(L).Select(r => $"{r.Severity}x{r.Likelihood}x{r.Exposure} {r.Level}").OrderBy(r => r));
+
+                // Welding is evaluated 1 x 1 x 1 for the welder and 2 x 2 x 2 for the fitter,
+                // Cutting only 1 x 2 x 1.
+                SelectRA(form, methodology: false, select: false);
+                DBHandler.insertPosition(2, L, "Fitter", out int lm);
+                DBHandler.insertTask(2, L, "Cutting", out lm);
+                int section = DBHandler.readRAs(L, "").Single().SectionId;
+                DBHandler.insertRA(new RAType(-1, section, 0, DateTime.Today, Globals.MinDate, "Ann", "Bob", 2, "Safety", 1, 3, L));
+                foreach (var (task, position, s, l, e) in new[] { (1, 1, 1, 1, 1), (1, 2, 2, 2, 2), (2, 1, 1, 2, 1) })
+                {
+                    var evaluation = new RARiskEvaluationType(-1, DBHandler.getRA(-1, L, section, task).Id, 1, position, "", s, l, e, -1, -1, -1, 0);
+                    DBHandler.insertRARiskEvaluation(ref evaluation);
+                }
+                string[] levels = null;
+                Click(form, "DataMonitoringButton_Click", answer: f =>
+                {
+                    if (!(f is MonitoringForm monitoring)) return false;
+                    levels = Field<DataGridView>(monitoring, "RAsDataGrid").Rows.Cast<DataGridViewRow>()
+                        .Select(r => $"{r.Cells[3].Value} {r.Cells[r.Cells.Count - 1].Value}").OrderBy(r => r).ToArray();
+                    monitoring.Close();
+                    return true;
+                });
+                Assert.Equal(new[] { "Cutting Low", "Welding High" }, levels);
+            }
+            finally
+            {
+                Dispose(form, file);
+                // The next file made without the window keeps the two parameters the others use.
+                Globals.MethodologyParameters = 2;
+                Globals.severitiesTable = "Severities";
+                Globals.likelihoodTable = "Likelihood";
+                Globals.exposuresTable = "Exposures";
+                Globals.riskratingTable = "RiskRating";
+            }
+        }
+
+        [Fact]
         public void ADuplicateLikelihoodTypedIntoTheNewRowIsRefusedAndTheSameRowTakesAnother()
         {
             var form = WithNewFile(out string file);

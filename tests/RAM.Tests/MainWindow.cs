@@ -88,15 +88,16 @@ namespace RAM.Tests
         }
 
         /// <summary>
-        /// The window with a new file made by its New button. Tests reach the jobs behind the
-        /// activation check by setting its state themselves.
+        /// The window with a new file made by its New button; the optional answer sees its company
+        /// data form first. Tests reach the jobs behind the activation check by setting its state
+        /// themselves.
         /// </summary>
-        public static MainForm WithNewFile(out string file)
+        public static MainForm WithNewFile(out string file, Func<Form, bool> answer = null)
         {
             var form = ShownUnactivated();
             form.GetType().GetField("applicationActivated", Instance).SetValue(form, true);
             file = Path.Combine(Path.GetTempPath(), "RAM.Tests.MainForm." + Guid.NewGuid().ToString("N") + ".mfra");
-            Assert.Contains("CompanyDataForm", Click(form, "NewFileButton_Click", file));
+            Assert.Contains("CompanyDataForm", Click(form, "NewFileButton_Click", file, answer));
             return form;
         }
 
