@@ -42,6 +42,7 @@ namespace RAM
         {
             InitializeComponent();
             Utils.KeepNewRowEntries(HazardsDataGrid, FactorsDataGrid, MeasuresDataGrid);
+            Utils.RaiseUserDeletingRowOnDeleteKey(HazardsDataGrid, FactorsDataGrid, MeasuresDataGrid);
             // Under Mono the category cell's first edit reads the form's BindingContext, and its
             // lazy creation rebinds the grids, which moves the current cell away in the middle of
             // BeginEdit. Created here, before any edit, as .NET would create it when first read.

@@ -72,6 +72,7 @@ namespace RAM
                 aEvaluationsDataGrid[index].RowLeave += new DataGridViewCellEventHandler(aEvaluationsDataGrid_RowLeave);
                 Utils.LeaveRowOnFocusLoss(aEvaluationsDataGrid[index]);
                 aEvaluationsDataGrid[index].UserDeletingRow += new DataGridViewRowCancelEventHandler(aEvaluationsDataGrid_UserDeletingRow);
+                Utils.RaiseUserDeletingRowOnDeleteKey(aEvaluationsDataGrid[index]);
             }
             aEvaluationsDataGrid[index].Resize += new EventHandler(aEvaluationsDataGrid_Resize);
             aEvaluationsDataGrid[index].ColumnWidthChanged += new DataGridViewColumnEventHandler(aEvaluationsDataGrid_ColumnWidthChanged);

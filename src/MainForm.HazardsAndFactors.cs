@@ -55,6 +55,7 @@ namespace RAM
                 aFactorsDataGrid[index].RowHeaderMouseClick += new DataGridViewCellMouseEventHandler(aFactorsDataGrid_CellMouseDown);
                 aFactorsDataGrid[index].Enter += new EventHandler(aFactorsDataGrid_Enter);
                 aFactorsDataGrid[index].UserDeletingRow += new DataGridViewRowCancelEventHandler(aFactorsDataGrid_UserDeletingRow);
+                Utils.RaiseUserDeletingRowOnDeleteKey(aFactorsDataGrid[index]);
             }
             aFactorsDataGrid[index].Resize += new EventHandler(aFactorsDataGrid_Resize);
             aFactorsDataGrid[index].ColumnWidthChanged += new DataGridViewColumnEventHandler(aFactorsDataGrid_ColumnWidthChanged);

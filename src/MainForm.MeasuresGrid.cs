@@ -66,6 +66,7 @@ namespace RAM
                 Utils.LeaveRowOnFocusLoss(aMeasuresDataGrid[index]);
                 aMeasuresDataGrid[index].CellBeginEdit += new DataGridViewCellCancelEventHandler(aMeasuresDataGrid_CellBeginEdit);
                 aMeasuresDataGrid[index].UserDeletingRow += new DataGridViewRowCancelEventHandler(aMeasuresDataGrid_UserDeletingRow);
+                Utils.RaiseUserDeletingRowOnDeleteKey(aMeasuresDataGrid[index]);
             }
 
             aMeasuresDataGrid[index].CellDoubleClick += new DataGridViewCellEventHandler(aMeasuresDataGrid_CellDoubleClick);

@@ -34,6 +34,7 @@ namespace RAM
         {
             InitializeComponent();
             Utils.KeepNewRowEntries(MeasureCategoriesDataGrid);
+            Utils.RaiseUserDeletingRowOnDeleteKey(MeasureCategoriesDataGrid);
         }
 
         /// <summary>

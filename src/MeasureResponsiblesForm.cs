@@ -21,6 +21,7 @@ namespace RAM
         {
             InitializeComponent();
             Utils.KeepNewRowEntries(MeasureResponsiblesDataGrid);
+            Utils.RaiseUserDeletingRowOnDeleteKey(MeasureResponsiblesDataGrid);
         }
 
         #region GENERAL PURPOSE

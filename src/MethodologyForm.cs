@@ -61,6 +61,7 @@ namespace RAM
             InitializeComponent();
             Utils.KeepNewRowEntries(SeverityDataGrid, LikelihoodDataGrid, ExposuresDataGrid, RiskRatingDataGrid);
             Utils.LeaveRowOnFocusLoss(SeverityDataGrid, LikelihoodDataGrid, ExposuresDataGrid, RiskRatingDataGrid);
+            Utils.RaiseUserDeletingRowOnDeleteKey(SeverityDataGrid, LikelihoodDataGrid, ExposuresDataGrid, RiskRatingDataGrid);
         }
 
         private void FillSeverityGrid()

@@ -22,6 +22,7 @@ namespace RAM
         {
             InitializeComponent();
             Utils.KeepNewRowEntries(PositionsDataGrid);
+            Utils.RaiseUserDeletingRowOnDeleteKey(PositionsDataGrid);
         }
 
         private void FillGrid()

@@ -20,6 +20,7 @@ namespace RAM
 		{
 			InitializeComponent();
 			Utils.KeepNewRowEntries(ShiftsDataGrid);
+			Utils.RaiseUserDeletingRowOnDeleteKey(ShiftsDataGrid);
 		}
 		
 		private void FillGrid()

@@ -25,6 +25,7 @@ namespace RAM
         {
             InitializeComponent();
             Utils.KeepNewRowEntries(TasksDataGrid);
+            Utils.RaiseUserDeletingRowOnDeleteKey(TasksDataGrid);
         }
 
         /// <summary>

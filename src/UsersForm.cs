@@ -14,6 +14,7 @@ namespace RAM
         {
             InitializeComponent();
             Utils.LeaveRowOnFocusLoss(UsersDataGrid);
+            Utils.RaiseUserDeletingRowOnDeleteKey(UsersDataGrid);
         }
 
         private bool DeleteRow(DataGridView dg, int curRow)

@@ -195,6 +195,59 @@ namespace RAM
         }
 
         /// <summary>
+        /// On .NET the Delete key raises UserDeletingRow for each selected row and removes only the
+        /// rows whose deletion its handler lets through; the grids that delete the record there
+        /// rely on it. Mono's grid removes the selected rows without raising it, so the records
+        /// stayed in the file. This raises it under Mono before the grid's own removal, and leaves
+        /// selected only the rows whose deletion goes through. Nothing changes on .NET.
+        /// </summary>
+        /// <param name="grids">The grids that delete their records on UserDeletingRow.</param>
+        public static void RaiseUserDeletingRowOnDeleteKey(params DataGridView[] grids)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                return;
+            }
+            MethodInfo onUserDeletingRow = typeof(DataGridView).GetMethod("OnUserDeletingRow", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (DataGridView grid in grids)
+            {
+                grid.KeyDown += (sender, e) =>
+                {
+                    if (e.KeyData != Keys.Delete || !grid.AllowUserToDeleteRows)
+                    {
+                        return;
+                    }
+                    List<DataGridViewRow> deleted = new List<DataGridViewRow>();
+                    foreach (DataGridViewRow row in grid.SelectedRows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList())
+                    {
+                        // A handler that reloads the grid leaves the rows read before out of it.
+                        if (row.DataGridView != grid)
+                        {
+                            continue;
+                        }
+                        // .NET's row header click makes the row current, Mono's only selects it;
+                        // the handlers that read the current row then find this one.
+                        if (grid.CurrentRow != row)
+                        {
+                            grid.CurrentCell = row.Cells[grid.CurrentCell != null ? grid.CurrentCell.ColumnIndex : grid.Columns.GetFirstColumn(DataGridViewElementStates.Visible).Index];
+                        }
+                        DataGridViewRowCancelEventArgs args = new DataGridViewRowCancelEventArgs(row);
+                        onUserDeletingRow.Invoke(grid, new object[] { args });
+                        if (!args.Cancel)
+                        {
+                            deleted.Add(row);
+                        }
+                    }
+                    grid.ClearSelection();
+                    foreach (DataGridViewRow row in deleted.Where(r => r.DataGridView == grid))
+                    {
+                        row.Selected = true;
+                    }
+                };
+            }
+        }
+
+        /// <summary>
         /// Place control under the relative one.
         /// </summary>
         /// <param name="control">The control to be moved.</param>

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
@@ -349,6 +351,45 @@ namespace RAM.Tests
                 Type(evaluations, "Severity", Keys.D1);
                 var severities = Row<ComboBox>(form, "aSeveritiesComboBox");
                 Assert.Equal((true, "1 - Minor"), (severities.Focused, severities.Text));
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
+        public void AnEvaluationRowSelectedByItsHeaderIsDeletedWithTheDeleteKeyAfterTheQuestion()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                SelectRA(form, assessed: true, select: false);
+                DBHandler.insertPosition(2, L, "Fitter", out _);
+                int ra = DBHandler.readRAs(L, "").Single().Id;
+                var fitter = new RARiskEvaluationType(-1, ra, 1, 2, "", 2, 3, -1, -1, -1, -1, 0);
+                DBHandler.insertRARiskEvaluation(ref fitter);
+                Reselect(form);
+                Field<TabControl>(form, "RATabControl").SelectTab(3);
+                var evaluations = Row<DataGridView>(form, "aEvaluationsDataGrid");
+
+                // The second row's header clicked while the first row is current, then Delete
+                // pressed in the grid; the question is answered Yes.
+                evaluations.CurrentCell = evaluations["PositionName", 0];
+                Assert.True(evaluations.Focus());
+                evaluations.Rows[1].Selected = true;
+                string second = (string)evaluations["PositionName", 1].Value;
+                var boxes = new List<string>();
+                using (new MessageBoxes(boxes))
+                {
+                    typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(evaluations, new object[] { Message.Create(evaluations.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero) });
+                    Application.DoEvents();
+                }
+                Assert.Equal(new[] { string.Format(Utils.AppMessage("121"), second) }, boxes);
+                Assert.NotEqual(second, DBHandler.readRARiskEvaluations(ra, 1, L).Single().PositionName);
+                Assert.Equal(new[] { second == "Fitter" ? "Welder" : "Fitter" },
+                    evaluations.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (string)r.Cells["PositionName"].Value));
             }
             finally
             {
