@@ -14,9 +14,8 @@ namespace RAM
         /// </summary>
         public static Dictionary<int, string> readAllMeasureCategoriesDic(string lang = "", string extraWhere = "")
         {
-            // With an empty lang every language row of an id is returned, so callers pass a lang
-            // or an extraWhere that leaves one row per CategoryId; otherwise Dictionary.Add throws
-            // ArgumentException on the repeated key.
+            // With an empty lang every language row of an id is read; the id keeps the name of
+            // the last one.
             Dictionary<int, string> dic = new Dictionary<int, string>();
             if (conn.State != ConnectionState.Open)
                 conn.Open();
@@ -36,7 +35,7 @@ namespace RAM
             SQLiteDataReader dr = cmd.ExecuteReader();
             while (dr.Read())
             {
-                dic.Add(Convert.ToInt32(dr[0]), dr[1].ToString());
+                dic[Convert.ToInt32(dr[0])] = dr[1].ToString();
             }
             dr.Close();
             return dic;

@@ -49,8 +49,8 @@ namespace RAM
         /// </summary>
         public static Dictionary<int, string> readAllMeasureResponsiblesDic(string lang = "", string extraWhere = "")
         {
-            // Callers pass a lang or a filter that leaves one row per ResponsibleId. Otherwise
-            // Dictionary.Add throws ArgumentException on the repeated key.
+            // With an empty lang every language row of an id is read; the id keeps the name of
+            // the last one.
             Dictionary<int, string> dic = new Dictionary<int, string>();
             if (conn.State != ConnectionState.Open)
                 conn.Open();
@@ -67,7 +67,7 @@ namespace RAM
             SQLiteDataReader dr = cmd.ExecuteReader();
             while (dr.Read())
             {
-                dic.Add(Convert.ToInt32(dr[0]), dr[1].ToString());
+                dic[Convert.ToInt32(dr[0])] = dr[1].ToString();
             }
             dr.Close();
             return dic;
