@@ -631,13 +631,13 @@ namespace RAM {
 		}
 		/// <summary>
 		/// Shared handler for the six assessment combos. column is the grid column that receives
-		/// the chosen value. All six are gated on severitiesComboAct. A value is written only when
-		/// the row already has a position id and name.
+		/// the chosen value. Each combo is gated on its own flag, comboAct. A value is written only
+		/// when the row already has a position id and name.
 		/// </summary>
-		private void aEvaluationsCBSelectedIndexChanged(ComboBox cb, string column) {
+		private void aEvaluationsCBSelectedIndexChanged(ComboBox cb, string column, bool comboAct) {
 
 			int index = Convert.ToInt32(cb.Tag);
-			if (severitiesComboAct) {
+			if (comboAct) {
 				if (cb.Visible && aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].Cells["PositionId"].Value != null &&
 						aEvaluationsDataGrid[index].Rows[currentEvalRow[index]].Cells["PositionName"].Value != null) {
 
@@ -656,27 +656,27 @@ namespace RAM {
 		}
 		private void aSeveritiesComboBox_SelectedIndexChanged(object sender, EventArgs e) {
 			ComboBox cb = (ComboBox)sender;
-			aEvaluationsCBSelectedIndexChanged(cb, "Severity");
+			aEvaluationsCBSelectedIndexChanged(cb, "Severity", severitiesComboAct);
 		}
 		private void aLikelihoodComboBox_SelectedIndexChanged(object sender, EventArgs e) {
 			ComboBox cb = (ComboBox)sender;
-			aEvaluationsCBSelectedIndexChanged(cb, "Likelihood");
+			aEvaluationsCBSelectedIndexChanged(cb, "Likelihood", likelihoodComboAct);
 		}
 		private void aExposuresComboBox_SelectedIndexChanged(object sender, EventArgs e) {
 			ComboBox cb = (ComboBox)sender;
-			aEvaluationsCBSelectedIndexChanged(cb, "Exposure");
+			aEvaluationsCBSelectedIndexChanged(cb, "Exposure", exposuresComboAct);
 		}
 		private void aRAObjSeveritiesComboBox_SelectedIndexChanged(object sender, EventArgs e) {
 			ComboBox cb = (ComboBox)sender;
-			aEvaluationsCBSelectedIndexChanged(cb, "RAObjSeverity");
+			aEvaluationsCBSelectedIndexChanged(cb, "RAObjSeverity", raObjSeveritiesComboAct);
 		}
 		private void aRAObjLikelihoodComboBox_SelectedIndexChanged(object sender, EventArgs e) {
 			ComboBox cb = (ComboBox)sender;
-			aEvaluationsCBSelectedIndexChanged(cb, "RAObjLikelihood");
+			aEvaluationsCBSelectedIndexChanged(cb, "RAObjLikelihood", raObjLikelihoodComboAct);
 		}
 		private void aRAObjExposuresComboBox_SelectedIndexChanged(object sender, EventArgs e) {
 			ComboBox cb = (ComboBox)sender;
-			aEvaluationsCBSelectedIndexChanged(cb, "RAObjExposure");
+			aEvaluationsCBSelectedIndexChanged(cb, "RAObjExposure", raObjExposuresComboAct);
 		}
 		private void aEvaluationsComboBoxLeave(ComboBox cb) {
 			int index = Convert.ToInt32(cb.Tag);
