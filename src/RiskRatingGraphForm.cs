@@ -125,9 +125,9 @@ namespace RAM
                             // through it, so the Controls order must not change after this.
                             ln = this.Controls.Count - 1;
                             l.Tag = ln;
-                            x = x + 100;
                         }
                     }
+                    x = x + 100;
                 }
                 y = y + 100;
             }

@@ -134,6 +134,51 @@ namespace RAM.Tests
         }
 
         [Fact]
+        public void TheGraphKeepsEachLevelUnderItsSeverityWhenALevelInUseIsDeleted()
+        {
+            var form = WithNewFile(out string file);
+            try
+            {
+                // 1 x 1 is set to a new level High, which is then deleted: its cell stays empty,
+                // and 2 x 1 (Low) still stands under severity 2.
+                string[] cells = null;
+                bool entered = false;
+                Click(form, "MethodologyButton_Click", answer: f =>
+                {
+                    if (f is RiskRatingGraphForm graph)
+                    {
+                        var panels = graph.Controls.OfType<Panel>().ToList();
+                        cells = panels.Where(p => p.Top > 40 && p.Left > 40).Select(p => panels.Single(h => h.Top == 40 && h.Left == p.Left).Controls[0].Text
+                            + "x" + panels.Single(h => h.Left == 40 && h.Top == p.Top).Controls[0].Text + " " + p.Controls[0].Text).ToArray();
+                        graph.Close();
+                        return true;
+                    }
+                    if (!(f is MethodologyForm methodology)) return false;
+                    if (cells != null) methodology.Close();
+                    if (entered) return true;
+                    entered = true;
+                    EnterRow(methodology, "SeverityDataGrid", "Severity", "1", "Assessment", "Minor", "Description", "First aid");
+                    EnterRow(methodology, "SeverityDataGrid", "Severity", "2", "Assessment", "Major", "Description", "Lost time");
+                    EnterRow(methodology, "LikelihoodDataGrid", "Likelihood", "1", "Assessment", "Rare", "Description", "Yearly");
+                    EnterRow(methodology, "RiskRatingDataGrid", "Level", "High", "Color", "0000FF", "Description", "Not acceptable");
+                    var results = Field<DataGridView>(methodology, "CalculatedResultsDataGrid");
+                    Call(methodology, "CalculatedResultsDataGrid_CellClick", results, new DataGridViewCellEventArgs(3, 0));
+                    Field<ComboBox>(methodology, "RiskLevelComboBox").SelectedIndex = 1;
+                    var levels = Field<DataGridView>(methodology, "RiskRatingDataGrid");
+                    Call(methodology, "RiskRatingDataGrid_UserDeletingRow", levels, new DataGridViewRowCancelEventArgs(levels.Rows[1]));
+                    // The graph's own dialog is answered by a later tick; the methodology closes after it.
+                    methodology.BeginInvoke((Action)(() => Call(methodology, "GraphButton_Click", null, EventArgs.Empty)));
+                    return true;
+                });
+                Assert.Equal(new[] { "2x1 Low" }, cells);
+            }
+            finally
+            {
+                Dispose(form, file);
+            }
+        }
+
+        [Fact]
         public void WithThreeParametersEachTripleGetsTheLevelOfItsProductWhenTheMethodologyCloses()
         {
             var form = WithNewFile(out string file, f =>
