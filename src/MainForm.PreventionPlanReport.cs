@@ -21,7 +21,8 @@ namespace RAM
         /// </summary>
         private void C2PPPReport()
         {
-            // Any failure, including starting Excel, ends with the wait cursor reset.
+            // Any failure, including starting Excel, ends with the wait cursor reset and the error
+            // shown.
             try
             {
                 Microsoft.Office.Interop.Excel.Application objApp = new Microsoft.Office.Interop.Excel.Application();
@@ -231,14 +232,16 @@ namespace RAM
                     objApp.Quit();
                     Marshal.ReleaseComObject(objApp);
                     Cursor.Current = Cursors.Default;
+                    throw;
                 }
                 // The workbook is not saved. It is handed to the user by making Excel visible.
                 Cursor.Current = Cursors.Default;
                 objApp.Visible = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 Cursor.Current = Cursors.Default;
+                MessageBox.Show(ex.Message, Utils.AppMessage("RAM"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }
